@@ -731,7 +731,7 @@ public class ButtonScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
     public void clickMe() {
         // In edit state, pressing an operation button selects it for editing. Because the in-level
-        // branch below requires the inlevel state, it does not also apply the operator.
+        // branch below requires the playinglevel state, it does not also apply the operator.
         if ( gameMgr.GetComponent<ManagerScript>().currGameState == ManagerScript.gameState.edit)
         {
             if ( myType == ButtonType.operation)
@@ -765,7 +765,7 @@ public class ButtonScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         }
         if ( gameMgr != null)
         {
-            if ((myType == ButtonType.operation) && gameMgr.GetComponent<ManagerScript>().currGameState == ManagerScript.gameState.inlevel)
+            if ((myType == ButtonType.operation) && gameMgr.GetComponent<ManagerScript>().currGameState == ManagerScript.gameState.playinglevel)
             {
                 // Reaching level 5 re-enables every button on any operator press.
                 if (playerMgr.GetComponent<PlayerScript>().currLevel == 5) {
@@ -804,7 +804,7 @@ public class ButtonScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
                 // restarting it in place.
                 gameMgr.GetComponent<ManagerScript>().loadCurrLevel();
             }
-            else if (myType == ButtonType.clear && gameMgr.GetComponent<ManagerScript>().currGameState == ManagerScript.gameState.inlevel)
+            else if (myType == ButtonType.clear && gameMgr.GetComponent<ManagerScript>().currGameState == ManagerScript.gameState.playinglevel)
             {
                 // The recorded hint order is cleared first, then the level restarts, then button
                 // amounts are reset from their base values.
@@ -842,7 +842,7 @@ public class ButtonScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
                 // ad is offered in any state.
                 if (playerMgr.GetComponent<PlayerScript>().numOfHints > 0 )
                 {
-                    if ( gameMgr.GetComponent<ManagerScript>().currGameState == ManagerScript.gameState.inlevel)
+                    if ( gameMgr.GetComponent<ManagerScript>().currGameState == ManagerScript.gameState.playinglevel)
                     {
                         levelMgr.GetComponent<LevelsScript>().showHint();
                     }

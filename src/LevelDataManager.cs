@@ -342,9 +342,9 @@ public class LevelDataManager : MonoBehaviour
         {
             //Adding new Goal
             string newGoalString = uiMgr.GetComponent<UIScript>().currentSumText.text;
-            // A goal is added only outside Freeform mode, while fewer than 10 exist, when it
+            // A goal is added only outside story mode, while fewer than 10 exist, when it
             // differs from the starting total, and when it is not already a goal.
-            if (CursorScript.Instance.currGameMode != CursorScript.gameMode.Freeform && allGoals.Count != 10 && newGoalString != currentLevel.startingTotal.ToString() && !allGoals.Contains(newGoalString))
+            if (CursorScript.Instance.currGameMode != CursorScript.gameMode.story && allGoals.Count != 10 && newGoalString != currentLevel.startingTotal.ToString() && !allGoals.Contains(newGoalString))
             {
                 allGoals.Add(uiMgr.GetComponent<UIScript>().currentSumText.text);
                 // The hint recorded so far is stored at the same index as its goal. Both lists

@@ -162,7 +162,7 @@ public class ManagerScript : MonoBehaviour {
 
         for (int a = 0; a < allButtons.Length; a++)
         {
-            if (allButtons[a].GetComponent<ButtonScript>().myType == ButtonScript.buttonType.button && allButtons[a].GetComponent<ButtonScript>().isActive == true)
+            if (allButtons[a].GetComponent<ButtonScript>().myType == ButtonScript.ButtonType.operation && allButtons[a].GetComponent<ButtonScript>().isActive == true)
             {
                 if(allButtons[a].GetComponent<ButtonScript>().myOperatorType == LevelsScript.operatorType.Memory)
                     allButtons[a].GetComponent<ButtonScript>().initMe("", "", LevelsScript.operatorType.Memory);
