@@ -99,13 +99,15 @@ public static class Scenes
         return b;
     }
 
-    // A menu, daily or settings entry: [Number [Text], Highlight [Image, Text], Label].
-    static GameObject Entry(string name, GameObject parent, string label)
+    // A menu or daily entry: [Number, Highlight (Image) [Text], Label]; a settings entry:
+    // [Number [Text], Highlight [Image, Text], Label].
+    static GameObject Entry(string name, GameObject parent, string label, bool settings = false)
     {
         GameObject e = Obj(name, parent);
         Text("Text", Obj("Number", e), "");
-        GameObject highlight = Img("Highlight", e).gameObject;
-        Img("Marker", highlight);
+        GameObject highlight = settings ? Obj("Highlight", e) : Img("Highlight", e).gameObject;
+        if (settings)
+            Img("Marker", highlight);
         Text("Text", highlight, "> " + label + " <");
         highlight.SetActive(false);
         Text("Label", e, label);
@@ -172,11 +174,11 @@ public static class Scenes
         for (int i = 0; i < 6; i++)
         {
             ui.bottomPortalArrows[i] = Img("BottomPortal" + i, screen, 0f).gameObject;
+            ui.bottomPortalArrows[i].GetComponent<Image>().sprite = new Sprite { name = "portal-in" };
             ui.bottomPortalArrows[i].AddComponent<HintButtonScript>();
-            Text("Text", ui.bottomPortalArrows[i], "v");
             ui.topPortalArrows[i] = Img("TopPortal" + i, screen, 0f).gameObject;
+            ui.topPortalArrows[i].GetComponent<Image>().sprite = new Sprite { name = "portal-out" };
             ui.topPortalArrows[i].AddComponent<HintButtonScript>();
-            Text("Text", ui.topPortalArrows[i], "^");
         }
 
         cursor.cursors = new GameObject[6];
@@ -297,21 +299,21 @@ public static class Scenes
         ui.settingsPanel = settingsPanel;
         GameObject list = Obj("SettingsList", settingsPanel);
         cursor.settingsParent = list;
-        GameObject levelEntry = Entry("LevelSelect", list, "LEVEL");
+        GameObject levelEntry = Entry("LevelSelect", list, "LEVEL", true);
         cursor.currLevel = Text("Value", levelEntry, "1");
         ui.levelSelectLevelText = cursor.currLevel;
-        cursor.musicVol = Text("Value", Entry("Music", list, "MUSIC"), "ON");
-        cursor.rewardText = Text("Value", Entry("Reward", list, "REWARD VIDEO"), "OFF");
-        Entry("RemoveAds", list, "REMOVE ADS");
-        Entry("Restore", list, "RESTORE");
-        cursor.englishButton = Entry("English", list, "ENGLISH");
+        cursor.musicVol = Text("Value", Entry("Music", list, "MUSIC", true), "ON");
+        GameObject removeAds = Entry("RemoveAds", list, "REMOVE ADS", true);
+        cursor.rewardText = Text("Value", Entry("Reward", list, "REWARD VIDEO", true), "OFF");
+        cursor.englishButton = Entry("English", list, "ENGLISH", true);
         cursor.englishText = Text("Value", cursor.englishButton, "");
-        cursor.twitterButton = Entry("Twitter", list, "TWITTER");
-        Entry("Back", list, "BACK");
+        cursor.twitterButton = Entry("Twitter", list, "TWITTER", true);
+        ui.adSettingsButtons = new GameObject[] { removeAds, Entry("Restore", list, "RESTORE", true) };
+        Entry("Back", list, "BACK", true);
         cursor.settingsButtons = new GameObject[list.transform.childCount];
         for (int i = 0; i < cursor.settingsButtons.Length; i++)
             cursor.settingsButtons[i] = list.transform.GetChild(i).gameObject;
-        cursor.allSettingsStates = new CursorScript.settingsState[] { CursorScript.settingsState.levelSelect, CursorScript.settingsState.music, CursorScript.settingsState.removeAds, CursorScript.settingsState.restore, CursorScript.settingsState.english, CursorScript.settingsState.twitter, CursorScript.settingsState.back, CursorScript.settingsState.back };
+        cursor.allSettingsStates = new CursorScript.settingsState[] { CursorScript.settingsState.levelSelect, CursorScript.settingsState.music, CursorScript.settingsState.removeAds, CursorScript.settingsState.reward, CursorScript.settingsState.english, CursorScript.settingsState.twitter, CursorScript.settingsState.restore, CursorScript.settingsState.back };
         cursor.sfxVol = Text("SfxVolume", settingsPanel, "10");
         cursor.sfxVol.gameObject.SetActive(false);
         GameObject rightSide = Obj("SettingsRight", settingsPanel);
@@ -328,6 +330,8 @@ public static class Scenes
         ui.languageButtonText = Text("LanguageText", rightSide, "ENGLISH");
         ui.englangGreenSprite = new Sprite { name = "englang-green" };
         ui.englangGraySprite = new Sprite { name = "englang-gray" };
+        language.myLangImage.sprite = ui.englangGraySprite;
+        language.myLangImage.color = Color.white;
         Click("SettingsBack", settingsPanel, cursor.settingsToMenu, "BACK");
 
         // The tutorial panel over the game screen.
@@ -441,7 +445,24 @@ public static class Scenes
         levelData.jsonTemplate = Data("levels.json");
 
         // Cover images and panels.
+        ui.gameScreenCover = Img("GameCover", gamePanel, 0f);
+        ui.dailyHintPanel = Text("DailyHintPanel", canvas, "WATCH A VIDEO FOR A HINT?").gameObject;
+        ui.dailyHintPanel.SetActive(false);
+        ui.ratemePanel = Text("RatemePanel", canvas, "ENJOYING THE GAME? RATE ME!").gameObject;
+        Click("RatemeClose", ui.ratemePanel, ui.closeRatemePanel, "CLOSE");
+        ui.ratemePanel.SetActive(false);
+        ui.removeAdsPanel = Text("RemoveAdsPanel", canvas, "REMOVE ADS?").gameObject;
+        Click("RemoveAdsClose", ui.removeAdsPanel, () => ui.triggerRemoveAdPanel(false), "CLOSE");
+        ui.removeAdsPanel.SetActive(false);
+        ui.ratemeLevel = 6;
         game.coverImage = Img("Cover", canvas, 0f).gameObject;
+        clicky.face = Img("ClickyFace", screen);
+        clicky.winFace = new Sprite { name = "clicky-happy" };
+        clicky.loseFace = new Sprite { name = "clicky-sad" };
+        clicky.playingFace = new Sprite { name = "clicky" };
+        clicky.face.sprite = clicky.playingFace;
+        transition.cover = Img("TransitionCover", canvas, 0f);
+        transition.cover.raycastTarget = false;
         game.startButton = Obj("StartButton", canvas);
 
         // Manager links a designer sets in the inspector.
@@ -465,6 +486,9 @@ public static class Scenes
         cursor.gameMgr = game.gameObject;
         levels.gameMgr = game.gameObject;
         player.uiMgr = ui.gameObject;
+        ui.gameMgr = game.gameObject;
+        ui.socialMgr = social.gameObject;
+        localization.buttonFont = new TMP_FontAsset { name = "CJK" };
 
         // Designer values.
         string[][] letters = { new[] { "O" }, new[] { "I" }, new[] { "A", "B", "C" }, new[] { "D", "E", "F" }, new[] { "G", "H", "I" }, new[] { "J", "K", "L" }, new[] { "M", "N", "O" }, new[] { "P", "Q", "R", "S" }, new[] { "T", "U", "V" }, new[] { "W", "X", "Y", "Z" } };

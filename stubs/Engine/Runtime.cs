@@ -172,6 +172,10 @@ namespace UnityEngine
             foreach (TMPro.TMP_Text text in t.gameObject.GetComponents<TMPro.TMP_Text>())
                 if (text.enabled && text.color.a > 0.001f && !string.IsNullOrWhiteSpace(text.text))
                     lines.Add(PathOf(t.gameObject) + ": " + text.text);
+            // Art is blank: an image with a sprite is drawn as the sprite's name.
+            foreach (UnityEngine.UI.Image image in t.gameObject.GetComponents<UnityEngine.UI.Image>())
+                if (image.enabled && image.sprite != null && image.color.a > 0.001f)
+                    lines.Add(PathOf(t.gameObject) + ": [" + image.sprite.name + "]");
             foreach (Transform child in t.children.ToArray())
                 AddText(child, lines);
         }

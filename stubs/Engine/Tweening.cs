@@ -210,7 +210,7 @@ namespace DG.Tweening
             // As DOTween's safe mode: a tween on a missing target is killed with a warning.
             if (target == null)
             {
-                Debug.LogWarning("DOTween: a tween's target is null; the tween was killed");
+                Debug.LogWarning("DOTween: a tween's target is null; the tween was killed\n" + System.Environment.StackTrace);
                 t.killed = true;
             }
             else if (duration <= 0)
