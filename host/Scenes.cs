@@ -340,8 +340,10 @@ public static class Scenes
         tutorial.tutorialPanel = tutorialPanel;
         tutorial.step1Text = Text("Step1", tutorialPanel, "TAP THE BUTTONS");
         tutorial.step1Arrow = Img("Arrow1", tutorialPanel);
+        tutorial.step1Arrow.sprite = new Sprite { name = "arrow" };
         tutorial.step2Text = Text("Step2", tutorialPanel, "REACH THE GOAL");
         tutorial.step2Arrow = Img("Arrow2", tutorialPanel);
+        tutorial.step2Arrow.sprite = tutorial.step1Arrow.sprite;
         tutorial.gameMgr = game.gameObject;
         tutorial.clickyMgr = clicky.gameObject;
         tutorial.animateMgr = animate.gameObject;
