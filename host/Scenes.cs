@@ -63,7 +63,7 @@ public static class Scenes
         return b;
     }
 
-    // A pressable game button: [Top [Text], Hint, HintImage, SettingsImage, HintText, HintTitle,
+    // A pressable game button: [Top [Text], StepHint, HintImage, SettingsImage, HintText, HintTitle,
     // Underline, LangImage], each part a field of ButtonScript.
     static ButtonScript Button(string name, GameObject parent, GameObject[] mgrs)
     {
@@ -72,7 +72,7 @@ public static class Scenes
         Image top = Img("Top", back.gameObject);
         b.topImage = top.gameObject;
         b.myDisplayText = Text("Text", top.gameObject);
-        b.myHint = Text("Hint", back.gameObject);
+        b.myHint = Text("StepHint", back.gameObject);
         b.hintImage = Img("HintImage", back.gameObject, 0f);
         b.settingsImage = Img("SettingsImage", back.gameObject, 0f);
         b.myHintText = Text("HintText", back.gameObject);
