@@ -225,6 +225,8 @@ public static class Scenes
 
         // The sticker the R and T keys peel.
         animate.mainGamePanel = gamePanel;
+        // A panel on a canvas is moved through its RectTransform (cameraShakeMainPanel).
+        gamePanel.AddComponent<RectTransform>();
         GameObject sticker = Obj("Sticker", gamePanel);
         animate.pageCurl = sticker;
         animate.back = Img("StickerBack", sticker, 0f).gameObject;

@@ -46,6 +46,8 @@ public class ClickyScript : MonoBehaviour
     public string jsonTemplate;
 
     allSpeech speech;
+    // The tutorial's talk is Clicky's level-1 talk, also when a new player starts with the daily.
+    bool bTutorialTalk;
 
     void Awake()
     {
@@ -60,7 +62,7 @@ public class ClickyScript : MonoBehaviour
     {
         oneLevelSpeech[] levels = speech.story;
         int level = PlayerScript.Instance.currLevel;
-        if (CursorScript.Instance.currGameMode == CursorScript.gameMode.daily)
+        if (CursorScript.Instance.currGameMode == CursorScript.gameMode.daily && bTutorialTalk == false)
         {
             levels = speech.daily;
             level = PlayerPrefs.GetInt("dailyLevel");
@@ -78,6 +80,10 @@ public class ClickyScript : MonoBehaviour
 
     public void loadText()
     {
+        if (myLevelSpeechIndex == 0)
+        {
+            bTutorialTalk = AnimateScript.Instance.gameMgr.GetComponent<ManagerScript>().tutorialPanel.activeSelf;
+        }
         string thisText = getCurrentLines()[myLevelSpeechIndex].text;
 
         // The no button is only shown for a question; one left from an earlier line is hidden.
@@ -97,8 +103,10 @@ public class ClickyScript : MonoBehaviour
         }
     }
 
+    // Called as a level loads: the talk is over, so the next one starts from its first line.
     public void hideText()
     {
+        myLevelSpeechIndex = 0;
         bShownNewButton = false;
         AnimateScript.Instance.uiMgr.GetComponent<UIScript>().speechText.GetComponent<Image>().DOFade(0f, 0.2f);
     }

@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -262,7 +261,16 @@ namespace UnityEngine
             c.steppedFrame = frameCount;
             c.resumeAt = 0;
             c.waitFor = null;
-            if (!c.routine.MoveNext())
+            bool more = false;
+            try
+            {
+                more = c.routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+            }
+            if (!more)
             {
                 StopCoroutine(c);
                 return;
@@ -302,7 +310,8 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                // As in the engine: the exception is logged and the frame goes on.
+                Debug.LogError(e.InnerException);
                 return null;
             }
         }

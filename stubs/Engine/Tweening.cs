@@ -116,7 +116,7 @@ namespace DG.Tweening
                     {
                         it.done = true;
                         if (it.tween.onComplete != null)
-                            it.tween.onComplete();
+                            DOTween.Callback(it.tween.onComplete);
                     }
                 }
                 if (length <= Engine.Eps || (loops >= 0 && loop + 1 >= loops) || x - loop * length < length - Engine.Eps)
@@ -199,7 +199,20 @@ namespace DG.Tweening
             t.killed = true;
             active.Remove(t);
             if (t.onComplete != null)
-                t.onComplete();
+                Callback(t.onComplete);
+        }
+
+        // As DOTween's safe mode: an exception in a callback is logged and the tweens go on.
+        internal static void Callback(Action onComplete)
+        {
+            try
+            {
+                onComplete();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+            }
         }
 
         // Every shortcut: a zero-length tween applies its end value at once.
