@@ -408,6 +408,13 @@ public class LevelsScript : MonoBehaviour
             return;
         }
 
+        // A cursor operation's Enter checks before numberUnlock puts a locked digit back; the
+        // check that counts is numberUnlock's own, on the number with that digit.
+        if (CursorScript.Instance.lockedNumber != string.Empty && CursorScript.Instance.lockedIndex != -1 && CursorScript.Instance.currButtonState != CursorScript.buttonState.numLock)
+        {
+            return;
+        }
+
         UIScript ui = gameMgr.GetComponent<ManagerScript>().uiMgr.GetComponent<UIScript>();
 
         // Letters are only in currSumString and on the display (CursorScript.cursorABC).
