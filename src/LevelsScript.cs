@@ -668,7 +668,8 @@ public class LevelsScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Every operator button of the level on or off. Null slots stay off.
+    /// Every operator button of the level on or off, taps included: a button switched off while it
+    /// was pressed is not released, so it takes taps again only from here. Null slots stay off.
     /// </summary>
     public void EnableAllButtons(bool enable)
     {
@@ -678,6 +679,7 @@ public class LevelsScript : MonoBehaviour
             if (thisButton.myType == ButtonScript.ButtonType.operation && thisButton.myOperatorType != operatorType.Null)
             {
                 thisButton.isActive = enable;
+                thisButton.GetComponent<UnityEngine.UI.Image>().raycastTarget = enable;
             }
         }
     }

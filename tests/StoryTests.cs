@@ -90,8 +90,9 @@ public class StoryTests
         game.Do("tap Clear; wait 1");
         Assert.Equal("0", game.Display);
         Assert.Equal("2", game.Moves);
-        game.Do("tap Grid4");
-        Assert.Equal("-2", game.Display);
+        // The losing press takes taps again too.
+        game.Do("tap Grid3");
+        Assert.Equal("5", game.Display);
     }
 
     [Fact]
