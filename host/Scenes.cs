@@ -377,7 +377,8 @@ public static class Scenes
         map.text = Color.white;
         worldMap.SetActive(false);
 
-        // The level editor: panels open at scale 0, a numpad and the operator list.
+        // The level editor: panels open at scale 0, a numpad and the operator list. Its controls are
+        // blank images, tapped by name.
         GameObject editor = Obj("Editor", canvas);
         levelData.background = Img("EditBackground", editor, 0f);
         levelData.editColor = new Color(0.2f, 0.3f, 0.6f, 1f);
@@ -385,11 +386,11 @@ public static class Scenes
         levelData.saveButton = Click("Save", editor, levelData.storeLevel, "SAVE").gameObject;
         levelData.saveButton.SetActive(false);
         levelData.dot = Img("Dot", editor).gameObject;
-        Click("EditMoves", editor, () => levelData.editMoves(true), "MOVES");
-        Click("EditTotal", editor, () => levelData.editStartingTotal(true), "START");
-        Click("EditLevel", editor, () => levelData.editLevelID(true), "LEVEL ID");
-        Click("EditGoals", editor, () => levelData.editGoals(true), "GOALS");
-        Click("EditPortals", editor, () => levelData.editPortals(true), "PORTALS");
+        Click("EditMoves", editor, () => levelData.editMoves(true));
+        Click("EditTotal", editor, () => levelData.editStartingTotal(true));
+        Click("EditLevel", editor, () => levelData.editLevelID(true));
+        Click("EditGoals", editor, () => levelData.editGoals(true));
+        Click("EditPortals", editor, () => levelData.editPortals(true));
         Click("HidePanels", editor, levelData.hidePanels);
         levelData.movesPanel = Panel("MovesPanel", editor, "MovesDone", () => levelData.editMoves(false));
         levelData.currentMovesText = Text("Value", levelData.movesPanel, "0");
@@ -440,9 +441,9 @@ public static class Scenes
         for (int i = 0; i < 10; i++)
         {
             string digit = i.ToString();
-            Click("Num" + i, numpad, () => levelData.numPadButton(digit), digit);
+            Click("Num" + i, numpad, () => levelData.numPadButton(digit));
         }
-        Click("NumClear", numpad, () => levelData.numPadButton("-1"), "C");
+        Click("NumClear", numpad, () => levelData.numPadButton("-1"));
         levelData.gameMgr = game.gameObject;
         levelData.uiMgr = ui.gameObject;
         // The level being edited, as set in the inspector: one blank operation per grid button.

@@ -464,6 +464,12 @@ public class LevelsScript : MonoBehaviour
             }
         }
 
+        // The editor's new level is not in the list yet: the board is built from it.
+        if (foundLevel == null && CursorScript.Instance.currGameMode == CursorScript.gameMode.edit)
+        {
+            foundLevel = LevelDataManager.Instance.currentLevel;
+        }
+
         if (foundLevel == null)
         {
             Debug.Log("No level with ID " + id);

@@ -49,19 +49,14 @@ public class LocalizationManager : MonoBehaviour
         allStrings = JsonUtility.FromJson<stringTable>(jsonTemplate);
         tableLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), allStrings.language);
 
-        if (PlayerPrefs.GetInt("toggleEnglish") == 1)
-        {
-            myLanguage = SystemLanguage.English;
-        }
-        else
-        {
-            myLanguage = Application.systemLanguage;
-        }
+        // The system language, also while English is switched on: the settings keep the English
+        // entry for such players so they can switch back, and the CJK font checks read it.
+        myLanguage = Application.systemLanguage;
     }
 
     /// <summary>
-    /// The table's other text for its language, the English text for any other language, and the
-    /// key itself when the table has no such key.
+    /// The table's other text for its language unless the player switched to English, the English
+    /// text otherwise, and the key itself when the table has no such key.
     /// </summary>
     public string getString(string key, SystemLanguage language)
     {
@@ -69,7 +64,7 @@ public class LocalizationManager : MonoBehaviour
         {
             if (allStrings.Items[i].key == key)
             {
-                if (language == tableLanguage)
+                if (language == tableLanguage && PlayerPrefs.GetInt("toggleEnglish") != 1)
                 {
                     return allStrings.Items[i].other;
                 }
@@ -90,27 +85,23 @@ public class LocalizationManager : MonoBehaviour
     {
         PlayerScript.Instance.toggleShowEnglish();
 
-        if (PlayerScript.Instance.showEnglish)
-        {
-            myLanguage = SystemLanguage.English;
-        }
-        else
-        {
-            myLanguage = Application.systemLanguage;
-        }
-
         // The TextManager lives in scene 1, so it is looked up when it is not set yet.
         if (PlayerScript.Instance.uiMgr.GetComponent<UIScript>().localizeMgr == null)
         {
             PlayerScript.Instance.uiMgr.GetComponent<UIScript>().localizeMgr = GameObject.FindGameObjectWithTag("TextManager");
         }
-        if (PlayerScript.Instance.uiMgr.GetComponent<UIScript>().localizeMgr != null)
-        {
-            PlayerScript.Instance.uiMgr.GetComponent<UIScript>().localizeMgr.GetComponent<LocalizeScript>().setLanguage(PlayerScript.Instance.showEnglish);
-        }
+        // setLanguage relabels what is shown, as it does for the Language button.
+        PlayerScript.Instance.uiMgr.GetComponent<UIScript>().localizeMgr.GetComponent<LocalizeScript>().setLanguage(PlayerScript.Instance.showEnglish);
+    }
 
-        // Relabel the settings. initSettings runs englishOrTwitter and keeps the states in the
-        // order of the visible entries; the selected entry then takes its new state.
+    /// <summary>
+    /// Gives the settings and the buttons on screen that carry a word their text in the language
+    /// now shown.
+    /// </summary>
+    public void relabel()
+    {
+        // initSettings runs englishOrTwitter and keeps the states in the order of the visible
+        // entries; the selected entry then takes its new state.
         if (PlayerScript.Instance.showEnglish)
         {
             CursorScript.Instance.englishText.text = "ON";
@@ -122,7 +113,16 @@ public class LocalizationManager : MonoBehaviour
         CursorScript.Instance.initSettings();
         CursorScript.Instance.currSettingsState = CursorScript.Instance.allSettingsStates[CursorScript.Instance.settingsIndex];
 
-        // Buttons on screen that carry a word get it again in the new language.
+        // The Language button's image shows whether English is on.
+        for (int i = 0; i < CursorScript.Instance.settingsParentRight.transform.childCount; i++)
+        {
+            ButtonScript button = CursorScript.Instance.settingsParentRight.transform.GetChild(i).GetComponent<ButtonScript>();
+            if (button != null && button.myType == ButtonScript.ButtonType.engLang)
+            {
+                button.initMeAsLanguage();
+            }
+        }
+
         ManagerScript gameMgr = CursorScript.Instance.gameMgr.GetComponent<ManagerScript>();
         if (gameMgr.buttons.menuButton.GetComponent<ButtonScript>().isActive)
         {

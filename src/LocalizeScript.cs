@@ -20,8 +20,18 @@ public class LocalizeScript : MonoBehaviour
 
     void Awake()
     {
-        // Same rule as LocalizationManager: English while "toggleEnglish" is 1.
-        setLanguage(PlayerPrefs.GetInt("toggleEnglish") == 1);
+        // Scene 0 is loaded first; its UIScript finds this object here (the win text reads it).
+        GameObject.FindGameObjectWithTag("UIManager").GetComponent<UIScript>().localizeMgr = this.gameObject;
+
+        // English while "toggleEnglish" is 1, else the system language.
+        if (PlayerPrefs.GetInt("toggleEnglish") == 1)
+        {
+            myLanguage = SystemLanguage.English;
+        }
+        else
+        {
+            myLanguage = Application.systemLanguage;
+        }
     }
 
     public string getLocalizedString(string key)
@@ -29,6 +39,10 @@ public class LocalizeScript : MonoBehaviour
         return LocalizationManager.instance.getString(key, myLanguage);
     }
 
+    /// <summary>
+    /// Called by the settings' English entry and the Language button once "toggleEnglish" holds
+    /// the new choice; what is shown is relabelled.
+    /// </summary>
     public void setLanguage(bool english)
     {
         if (english)
@@ -39,5 +53,6 @@ public class LocalizeScript : MonoBehaviour
         {
             myLanguage = Application.systemLanguage;
         }
+        LocalizationManager.instance.relabel();
     }
 }

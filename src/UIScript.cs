@@ -80,6 +80,12 @@ public class UIScript : MonoBehaviour
     {
         settingsPanel.SetActive(true);
 
+        // The Language button reads the TextManager of scene 1 through this field.
+        if (localizeMgr == null)
+        {
+            localizeMgr = GameObject.FindGameObjectWithTag("TextManager");
+        }
+
         levelSelectLevelText.text = Mathf.Max(PlayerScript.Instance.currLevel, 1).ToString();
 
         if (PlayerPrefs.GetInt("sound") == 1)
@@ -341,6 +347,15 @@ public class UIScript : MonoBehaviour
 
     public void updateHintsText(int n)
     {
-        gameMgr.GetComponent<ManagerScript>().buttons.hintButton.GetComponent<ButtonScript>().myHintText.text = n.ToString();
+        ButtonScript hintButton = gameMgr.GetComponent<ManagerScript>().buttons.hintButton.GetComponent<ButtonScript>();
+        bool lastHintUsed = n == 0 && hintButton.myHintText.text != "0";
+        hintButton.myHintText.text = n.ToString();
+
+        // Once the last hint is used the button reads as one with none left (NO HINTS, or HINTS
+        // for a reward video). initMeAsHint comes back here with the count already at 0.
+        if (lastHintUsed)
+        {
+            hintButton.initMeAsHint();
+        }
     }
 }
