@@ -80,12 +80,6 @@ public class UIScript : MonoBehaviour
     {
         settingsPanel.SetActive(true);
 
-        // The Language button reads the TextManager of scene 1 through this field.
-        if (localizeMgr == null)
-        {
-            localizeMgr = GameObject.FindGameObjectWithTag("TextManager");
-        }
-
         levelSelectLevelText.text = Mathf.Max(PlayerScript.Instance.currLevel, 1).ToString();
 
         if (PlayerPrefs.GetInt("sound") == 1)
