@@ -2,10 +2,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game;
 
 public class ClickyTests
 {
-    static ManagerScript Manager => GameObject.FindGameObjectWithTag("GameController").GetComponent<ManagerScript>();
 
     static string Level(Game game) => game.Text("Canvas/Game/Screen/Level");
 

@@ -1,19 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game;
 
 public class CursorTests
 {
-    static ManagerScript Manager => GameObject.FindGameObjectWithTag("GameController").GetComponent<ManagerScript>();
 
     static LevelsScript Levels => LevelsScript.Instance;
 
-    static Game Open(int level)
-    {
-        Game game = Game.AtLevel(level);
-        game.Do("wait 12; tap Enter; wait 2");
-        return game;
-    }
 
     static string ModeText(Game game) => game.Text("Canvas/Game/Screen/CursorMode/Text");
 

@@ -2,10 +2,10 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class DailyTests
 {
-    static ManagerScript Manager => GameObject.FindGameObjectWithTag("GameController").GetComponent<ManagerScript>();
 
     static string Today => DateTime.Now.ToString("yyyy-MM-dd");
 

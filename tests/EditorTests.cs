@@ -1,9 +1,9 @@
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class EditorTests
 {
-    static ManagerScript Manager => GameObject.FindGameObjectWithTag("GameController").GetComponent<ManagerScript>();
 
     static LevelDataManager Editor => LevelDataManager.Instance;
 

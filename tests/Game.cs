@@ -38,6 +38,18 @@ public sealed class Game : IDisposable
     }
 
     /// <summary>
+    /// Such a player in that level, opened from the menu after the intro.
+    /// </summary>
+    public static Game Open(int level, params (string key, object value)[] prefs)
+    {
+        Game game = AtLevel(level, prefs);
+        game.Do("wait 12; tap Enter; wait 2");
+        return game;
+    }
+
+    public static ManagerScript Manager => GameObject.FindGameObjectWithTag("GameController").GetComponent<ManagerScript>();
+
+    /// <summary>
     /// Runs typed commands, one a line or separated by ';', and returns what they printed.
     /// </summary>
     public string Do(string commands)
@@ -49,6 +61,45 @@ public sealed class Game : IDisposable
     }
 
     public string Screen => Do("show");
+
+    /// <summary>
+    /// What the commands log on standard error (Debug.Log).
+    /// </summary>
+    public string Logged(string commands)
+    {
+        TextWriter error = Console.Error;
+        var log = new StringWriter();
+        Console.SetError(log);
+        try
+        {
+            Do(commands);
+        }
+        finally
+        {
+            Console.SetError(error);
+        }
+        return log.ToString();
+    }
+
+    /// <summary>
+    /// What the commands print on standard output besides the screen (OpenURL, the sign-in
+    /// stand-in's views).
+    /// </summary>
+    public string Printed(string commands)
+    {
+        TextWriter output = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            Do(commands);
+        }
+        finally
+        {
+            Console.SetOut(output);
+        }
+        return printed.ToString();
+    }
 
     /// <summary>
     /// The text shown by the object at this path, or null when it is not on screen.

@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class HintsAdsTests
 {
@@ -10,30 +11,7 @@ public class HintsAdsTests
 
     static string StepHint(Game game, int i) => game.Text("Canvas/Game/Board/Grid" + i + "/StepHint");
 
-    // A player at this story level, in the level after the intro.
-    static Game Open(int level, params (string key, object value)[] prefs)
-    {
-        Game game = Game.AtLevel(level, prefs);
-        game.Do("wait 12; tap Enter; wait 3");
-        return game;
-    }
 
-    // What the commands log on standard error (Debug.Log).
-    static string Logged(Game game, string commands)
-    {
-        var log = new StringWriter();
-        TextWriter error = Console.Error;
-        Console.SetError(log);
-        try
-        {
-            game.Do(commands);
-        }
-        finally
-        {
-            Console.SetError(error);
-        }
-        return log.ToString();
-    }
 
     // Level 4: Grid4 (+1) then Grid3 (append 2) makes 1 into 22; level 5: Grid4 then Grid3 too.
     // After the win: OK, Clicky's one line, then the next level.
@@ -102,7 +80,7 @@ public class HintsAdsTests
         using var game = Open(4, ("hints", 0));
         Assert.Equal("NO HINTS", game.Text(HintLabel));
         game.Do("tap Grid3");
-        string log = Logged(game, "tap Hint; wait 1");
+        string log = game.Logged("tap Hint; wait 1");
         Assert.Contains("reward video would be shown", log);
         Assert.Equal(0, PlayerScript.Instance.numOfHints);
         Assert.Equal("12", game.Display);
@@ -131,40 +109,40 @@ public class HintsAdsTests
     public void AnInterstitialShowsAfterLevelsAboveTheMinimumOnTheIntervalAndEachLevelRequestsOne()
     {
         using var game = Open(4);
-        string toFive = Logged(game, WinAndGoOn);
+        string toFive = game.Logged(WinAndGoOn);
         Assert.Equal("5", game.Text("Canvas/Game/Screen/Level"));
         Assert.Contains("interstitial ad would be requested", toFive);
         Assert.DoesNotContain("interstitial ad would be shown", toFive);
 
-        string toSix = Logged(game, WinAndGoOn);
+        string toSix = game.Logged(WinAndGoOn);
         Assert.Equal("6", game.Text("Canvas/Game/Screen/Level"));
         Assert.Contains("interstitial ad would be shown", toSix);
         Assert.Contains("interstitial ad would be requested", toSix);
 
         using var paid = Open(5, ("removeAds", 1));
-        Assert.Contains("ads were removed", Logged(paid, WinAndGoOn));
+        Assert.Contains("ads were removed", paid.Logged(WinAndGoOn));
 
         // A level started from the menu requests one too.
         using var fromMenu = Game.AtLevel(4);
-        Assert.Contains("interstitial ad would be requested", Logged(fromMenu, "wait 12; tap Enter; wait 3"));
+        Assert.Contains("interstitial ad would be requested", fromMenu.Logged("wait 12; tap Enter; wait 3"));
     }
 
     [Fact]
     public void EachLevelEndReportsItsCountersAndTheyStartAgain()
     {
         using var game = Open(4);
-        string first = Logged(game, "tap Grid3; tap Clear; tap Grid3; tap Hint; tap Grid4; tap Grid3; wait 1");
+        string first = game.Logged("tap Grid3; tap Clear; tap Grid3; tap Hint; tap Grid4; tap Grid3; wait 1");
         // The level started from the menu is timed from its start, not from the game's.
         Match firstReport = Regex.Match(first, "Analytics: level 4 completed, clears 1, hints 1, solution 4,3, seconds ([0-9.]+)");
         Assert.True(firstReport.Success, first);
-        Assert.InRange(float.Parse(firstReport.Groups[1].Value, CultureInfo.InvariantCulture), 3f, 6f);
+        Assert.InRange(float.Parse(firstReport.Groups[1].Value, CultureInfo.InvariantCulture), 1f, 5f);
         Assert.Equal(0, AnalyticsScript.Instance.numOfClear);
         Assert.Equal(0, AnalyticsScript.Instance.numOfHints);
         Assert.Equal(string.Empty, AnalyticsScript.Instance.lastSolution);
 
         // Level 5 starts from level 4's end, just after Clicky's answer; it is solved 5 s later.
         game.Do("wait 2; tap Grid8; wait 3; tap Grid1; wait 3");
-        string second = Logged(game, "wait 2; tap Grid4; tap Grid3; wait 1");
+        string second = game.Logged("wait 2; tap Grid4; tap Grid3; wait 1");
         Match report = Regex.Match(second, "Analytics: level 5 completed, clears 0, hints 0, solution 4,3, seconds ([0-9.]+)");
         Assert.True(report.Success, second);
         float seconds = float.Parse(report.Groups[1].Value, CultureInfo.InvariantCulture);

@@ -1,13 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game;
 
 public class MenuTests
 {
     const string List = "Canvas/SettingsPanel/SettingsList/";
     const string Right = "Canvas/SettingsPanel/SettingsRight/";
 
-    static ManagerScript Manager => GameObject.FindGameObjectWithTag("GameController").GetComponent<ManagerScript>();
 
     static float CoverAlpha => TransitionManagerScript.Instance.cover.color.a;
 
@@ -18,39 +18,7 @@ public class MenuTests
         return game;
     }
 
-    // What the commands print on standard output (OpenURL, the sign-in stand-in's views).
-    static string Printed(Game game, string commands)
-    {
-        var printed = new StringWriter();
-        TextWriter screen = Console.Out;
-        Console.SetOut(printed);
-        try
-        {
-            game.Do(commands);
-        }
-        finally
-        {
-            Console.SetOut(screen);
-        }
-        return printed.ToString();
-    }
 
-    // What the commands log on standard error (Debug.Log).
-    static string Logged(Game game, string commands)
-    {
-        var log = new StringWriter();
-        TextWriter error = Console.Error;
-        Console.SetError(log);
-        try
-        {
-            game.Do(commands);
-        }
-        finally
-        {
-            Console.SetError(error);
-        }
-        return log.ToString();
-    }
 
     [Fact]
     public void TheMenuSelectsWithLeftAndRightAndEnterOpensBehindTheTransitionCover()
@@ -128,7 +96,7 @@ public class MenuTests
     public void TheStoreAnswersUnpaidRewardTogglesLinksPrintAndBackReturnsToTheMenu()
     {
         using var game = Settings(new Game());
-        string log = Logged(game, "tap Down; tap Down; tap Enter");
+        string log = game.Logged("tap Down; tap Down; tap Enter");
         Assert.Contains("purchase of removeads failed", log);
         Assert.False(AdScript.Instance.neverShowAd);
         Assert.Equal("REMOVE ADS", game.Text(List + "RemoveAds/Label"));
@@ -142,10 +110,10 @@ public class MenuTests
 
         // For an English player the English entry is Twitter and the Twitter entry Discord.
         Assert.Equal("Twitter", game.Text(List + "English/Label"));
-        Assert.Contains("OpenURL: https://twitter.com/", Printed(game, "tap Down; tap Enter"));
-        Assert.Contains("OpenURL: https://discordapp.com/", Printed(game, "tap Down; tap Enter"));
+        Assert.Contains("OpenURL: https://twitter.com/", game.Printed("tap Down; tap Enter"));
+        Assert.Contains("OpenURL: https://discordapp.com/", game.Printed("tap Down; tap Enter"));
 
-        Assert.Contains("restore found no purchases", Logged(game, "tap Down; tap Enter"));
+        Assert.Contains("restore found no purchases", game.Logged("tap Down; tap Enter"));
         Assert.False(AdScript.Instance.neverShowAd);
 
         game.Do("tap Down; tap Enter; wait 2");
@@ -163,8 +131,8 @@ public class MenuTests
 
         game.Do("tap Down; tap Down; tap Enter");
         Assert.Equal(1, PlayerPrefs.GetInt("rewardVideo"));
-        Assert.Contains("OpenURL: https://twitter.com/", Printed(game, "tap Down; tap Enter"));
-        Assert.Contains("OpenURL: https://discordapp.com/", Printed(game, "tap Down; tap Enter"));
+        Assert.Contains("OpenURL: https://twitter.com/", game.Printed("tap Down; tap Enter"));
+        Assert.Contains("OpenURL: https://discordapp.com/", game.Printed("tap Down; tap Enter"));
         game.Do("tap Down; tap Enter; wait 2");
         Assert.Equal(ManagerScript.gameState.menu, Manager.currGameState);
     }
@@ -174,17 +142,17 @@ public class MenuTests
     {
         using var game = Settings(new Game());
         Assert.Equal("OFF", game.Text(Right + "GooglePlay/Status"));
-        Assert.DoesNotContain("Achievements:", Printed(game, "tap Achievements"));
+        Assert.DoesNotContain("Achievements:", game.Printed("tap Achievements"));
 
         game.Do("tap GooglePlay");
         Assert.Equal("ON", game.Text(Right + "GooglePlay/Status"));
         Assert.Equal("ON", game.Text(Right + "GameCenter/Status"));
-        Assert.Contains("Achievements: LocalPlayer", Printed(game, "tap Achievements"));
-        Assert.Contains("Leaderboard: LocalPlayer", Printed(game, "tap Leaderboard"));
+        Assert.Contains("Achievements: LocalPlayer", game.Printed("tap Achievements"));
+        Assert.Contains("Leaderboard: LocalPlayer", game.Printed("tap Leaderboard"));
 
         game.Do("tap GameCenter");
         Assert.Equal("OFF", game.Text(Right + "GooglePlay/Status"));
-        Assert.DoesNotContain("Leaderboard:", Printed(game, "tap Leaderboard"));
+        Assert.DoesNotContain("Leaderboard:", game.Printed("tap Leaderboard"));
     }
 
     [Fact]

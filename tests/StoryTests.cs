@@ -1,20 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game;
 
 public class StoryTests
 {
-    static ManagerScript Manager => GameObject.FindGameObjectWithTag("GameController").GetComponent<ManagerScript>();
 
     static LevelsScript Levels => LevelsScript.Instance;
 
-    // A player who played the tutorial opens the story at this level.
-    static Game Open(int level)
-    {
-        Game game = Game.AtLevel(level);
-        game.Do("wait 12; tap Enter; wait 2");
-        return game;
-    }
 
     // Every text the display shows while the given game time passes, in order.
     static List<string> Watch(Game game, float seconds)
