@@ -447,9 +447,6 @@ public static class Scenes
         levelData.gameMgr = game.gameObject;
         levelData.uiMgr = ui.gameObject;
         // The level being edited, as set in the inspector: one blank operation per grid button.
-        levelData.currentLevel.finalTotal = new string[0];
-        levelData.currentLevel.stepsSequence = new string[0];
-        levelData.currentLevel.portals = new int[0];
         levelData.currentLevel.allOperations = new LevelsScript.oneOperation[9];
         for (int i = 0; i < 9; i++)
             levelData.currentLevel.allOperations[i] = new LevelsScript.oneOperation { thisString = "0", anotherString = "0" };

@@ -269,7 +269,8 @@ namespace UnityEngine
     public sealed class SerializeField : Attribute { }
 
     // What the engine's serializer does to a new component: public fields left null become
-    // "" (string), empty arrays, new lists and new [Serializable] class instances.
+    // "" (string), empty arrays, new lists and new [Serializable] class instances, inside
+    // [Serializable] class instances too.
     static class Serializer
     {
         internal static void Init(object target, int depth)
@@ -278,9 +279,16 @@ namespace UnityEngine
                 return;
             foreach (System.Reflection.FieldInfo f in target.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
             {
-                if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(target) != null)
+                if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
                     continue;
                 Type t = f.FieldType;
+                object current = f.GetValue(target);
+                if (current != null)
+                {
+                    if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t))
+                        Init(current, depth + 1);
+                    continue;
+                }
                 if (t == typeof(string))
                     f.SetValue(target, "");
                 else if (t.IsArray)
