@@ -61,14 +61,16 @@ public class CursorTests
         using var game = Open(12);
         game.Do("tap Grid4");
         Assert.Equal("INSERT 9", ModeText(game));
-        Assert.Equal("4729", game.Display);
-        game.Do("tap Left; tap Left; tap Left");
-        Assert.Equal("9472", game.Display);
-        // Past the front the cursor wraps to the ones.
+        Assert.Equal("47259", game.Display);
         game.Do("tap Left");
-        Assert.Equal("4729", game.Display);
-        game.Do("tap Right; tap Right");
-        Assert.Equal("4972", game.Display);
+        Assert.Equal("47295", game.Display);
+        game.Do("tap Left; tap Left; tap Left");
+        Assert.Equal("94725", game.Display);
+        // Past the front the cursor wraps to the ones, and back.
+        game.Do("tap Left");
+        Assert.Equal("47259", game.Display);
+        game.Do("tap Right");
+        Assert.Equal("94725", game.Display);
         Assert.Equal("1", game.Moves);
         game.Do("tap Enter");
         Assert.Equal("0", game.Moves);
