@@ -221,14 +221,8 @@ public class UIScript : MonoBehaviour
 
     public void hideAllPortals()
     {
-        for (int i = 0; i < bottomPortalArrows.Length; i++)
-        {
-            bottomPortalArrows[i].GetComponent<Image>().DOFade(0, 0f);
-        }
-        for (int i = 0; i < topPortalArrows.Length; i++)
-        {
-            topPortalArrows[i].GetComponent<Image>().DOFade(0, 0f);
-        }
+        showPortal(bottomPortalArrows, -1);
+        showPortal(topPortalArrows, -1);
     }
 
     /// <summary>
@@ -237,30 +231,25 @@ public class UIScript : MonoBehaviour
     /// </summary>
     public void showBottomPortal(int i)
     {
-        for (int a = 0; a < bottomPortalArrows.Length; a++)
-        {
-            if (a == i)
-            {
-                bottomPortalArrows[a].GetComponent<Image>().DOFade(1, 0f);
-            }
-            else
-            {
-                bottomPortalArrows[a].GetComponent<Image>().DOFade(0, 0f);
-            }
-        }
+        showPortal(bottomPortalArrows, i);
     }
 
     public void showTopPortal(int i)
     {
-        for (int a = 0; a < topPortalArrows.Length; a++)
+        showPortal(topPortalArrows, i);
+    }
+
+    void showPortal(GameObject[] arrows, int i)
+    {
+        for (int a = 0; a < arrows.Length; a++)
         {
             if (a == i)
             {
-                topPortalArrows[a].GetComponent<Image>().DOFade(1, 0f);
+                arrows[a].GetComponent<Image>().DOFade(1, 0f);
             }
             else
             {
-                topPortalArrows[a].GetComponent<Image>().DOFade(0, 0f);
+                arrows[a].GetComponent<Image>().DOFade(0, 0f);
             }
         }
     }
