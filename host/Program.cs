@@ -84,13 +84,26 @@ public static class Program
         }
         PointerEventData data = new PointerEventData(null);
         foreach (IPointerDownHandler handler in target.GetComponents<IPointerDownHandler>())
-            handler.OnPointerDown(data);
+            Logged(() => handler.OnPointerDown(data));
         Engine.Advance(held);
         foreach (IPointerUpHandler handler in target.GetComponents<IPointerUpHandler>())
-            handler.OnPointerUp(data);
+            Logged(() => handler.OnPointerUp(data));
         Button button = target.GetComponent<Button>();
         if (button != null && button.interactable)
-            button.onClick.Invoke();
+            Logged(button.onClick.Invoke);
         Engine.Advance(0.2f);
+    }
+
+    // As in the engine: an exception in a handler is logged and the game goes on.
+    static void Logged(Action handler)
+    {
+        try
+        {
+            handler();
+        }
+        catch (Exception e)
+        {
+            Debug.LogError(e);
+        }
     }
 }

@@ -160,6 +160,13 @@ public class LevelsScript : MonoBehaviour
             return;
         }
 
+        // A Memory hold can spend the last move (ButtonScript.Update): a press with none left loses.
+        if (currNumOfTries <= 0)
+        {
+            loseLevel();
+            return;
+        }
+
         // The fresh level's flash of the start number would otherwise write over the new number.
         AnimateScript.Instance.flashTotal.Kill(true);
 
@@ -445,12 +452,17 @@ public class LevelsScript : MonoBehaviour
         }
         else if (currNumOfTries <= 0 && levelLost == false)
         {
-            levelLost = true;
-            // playLoseSound also puts on Clicky's lose face.
-            gameMgr.GetComponent<ManagerScript>().soundMgr.GetComponent<AudioScript>().playLoseSound();
-            AnimateScript.Instance.cameraShakeMainPanel();
-            EnableAllButtons(false);
+            loseLevel();
         }
+    }
+
+    void loseLevel()
+    {
+        levelLost = true;
+        // playLoseSound also puts on Clicky's lose face.
+        gameMgr.GetComponent<ManagerScript>().soundMgr.GetComponent<AudioScript>().playLoseSound();
+        AnimateScript.Instance.cameraShakeMainPanel();
+        EnableAllButtons(false);
     }
 
     public void generateLevel(int id, bool bResume, bool bFresh)
@@ -468,6 +480,13 @@ public class LevelsScript : MonoBehaviour
         if (foundLevel == null && CursorScript.Instance.currGameMode == CursorScript.gameMode.edit)
         {
             foundLevel = LevelDataManager.Instance.currentLevel;
+        }
+
+        // levelEnded moves the player one past the last story level: the story plays that one again.
+        if (foundLevel == null && CursorScript.Instance.currGameMode == CursorScript.gameMode.story && id > allLevels[allLevels.Length - 1].levelID)
+        {
+            foundLevel = allLevels[allLevels.Length - 1];
+            id = foundLevel.levelID;
         }
 
         if (foundLevel == null)
@@ -725,6 +744,10 @@ public class LevelsScript : MonoBehaviour
         currNumOfTries = int.Parse(ui.numofTriesText.text);
         startSumTotal = currSumTotal;
         startNumOfTries = currNumOfTries;
+        // The editor's loads end here: the level state becomes the loaded level's, as in generateLevel.
+        currentLevelFreeform = LevelDataManager.Instance.currentLevel;
+        goalsReached = new bool[currentLevelFreeform.finalTotal.Length];
+        levelLost = false;
     }
 
     /// <summary>

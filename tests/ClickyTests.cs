@@ -163,16 +163,23 @@ public class ClickyTests
         Assert.Equal(ManagerScript.gameState.menu, Manager.currGameState);
     }
 
+    // One past the last level, STORY plays the last one again, and MENU leaves it.
     [Fact]
-    public void OnceTheEndingWasSeenTheLastLevelGoesOnWithoutTheMap()
+    public void OnceTheEndingWasSeenTheLastLevelIsPlayedAgainWithoutTheMap()
     {
         using var game = Game.AtLevel(20, ("sawEnding", 1));
         WinTheLastLevelAndTalk(game);
         List<string> points = Watch(game, 10, "Canvas/WorldMap/AccessPoint");
         Assert.Empty(points);
         Assert.False(MapManagerScript.Instance.worldMapPanel.activeSelf);
-        Assert.Equal(21, PlayerScript.Instance.currLevel);
-        Assert.True(LevelsScript.Instance.sawEnding);
+        Assert.Equal("20", Level(game));
+        Assert.Equal(20, PlayerScript.Instance.currLevel);
+
+        using var after = Game.Open(21, ("sawEnding", 1));
+        Assert.Equal("20", Level(after));
+        Assert.Equal("15", after.Display);
+        after.Do("tap Menu; wait 2");
+        Assert.Contains("> STORY <", after.Screen);
     }
 
     [Fact]

@@ -116,6 +116,28 @@ public class EditorTests
         Assert.Empty(Saved(game, 50).finalTotal);
     }
 
+    // The loaded level is played with its own goals, not those of the level before it.
+    [Fact]
+    public void ALevelLoadedByIdWinsOnItsGoal()
+    {
+        using var game = Open();
+        game.Do("tap Create; tap EditLevel; tap Num3; tap LevelDone; wait 0.5; tap Create; wait 0.5");
+        game.Do("tap Grid3; tap Grid4");
+        Assert.Equal(ManagerScript.gameState.levelended, Manager.currGameState);
+        Assert.Equal("[clicky-happy]", game.Text("Canvas/Game/Screen/ClickyFace"));
+    }
+
+    // As in the engine, a handler's exception is logged and the game goes on.
+    [Fact]
+    public void AnExceptionInATapIsLoggedAndTheBoardStays()
+    {
+        using var game = Open();
+        game.Do("tap Create; tap EditGoals; wait 0.5");
+        Assert.Contains("ArgumentOutOfRangeException", game.Logged("tap GoalSlot5"));
+        Assert.Equal("EDIT", game.Text("Canvas/Game/Board/Create/Top/Text"));
+        Assert.Equal("OK", game.Text("Canvas/Editor/GoalPanel/GoalsDone/Label"));
+    }
+
     [Fact]
     public void TheNumpadIgnoresDigitsPastEachFieldsLengthAndClearsToZero()
     {

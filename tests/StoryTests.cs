@@ -114,6 +114,20 @@ public class StoryTests
         Assert.Equal(ManagerScript.gameState.levelended, Manager.currGameState);
     }
 
+    // A hold that spends the last move leaves no press that counts: the next one loses.
+    [Fact]
+    public void APressAfterAMemoryHoldSpentTheLastMoveLoses()
+    {
+        using var game = Open(7);
+        game.Do("tap Grid3; hold Grid4 0.7; hold Grid4 0.7");
+        Assert.Equal("0", game.Moves);
+        game.Do("tap Grid4");
+        Assert.Equal(7, Levels.currSumTotal);
+        Assert.Equal(0, Levels.currNumOfTries);
+        Assert.Equal("[clicky-sad]", game.Text("Canvas/Game/Screen/ClickyFace"));
+        Assert.Equal(ManagerScript.gameState.playinglevel, Manager.currGameState);
+    }
+
     [Fact]
     public void ButtonEffectRaisesTheNumberedButtonsAndClearPutsThemBack()
     {
