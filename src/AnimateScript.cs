@@ -20,6 +20,7 @@ public class AnimateScript : MonoBehaviour {
     public Sequence flashTotal;
     public Sequence flashImageSeq;
     public Sequence flashTextSeq; 
+    public Sequence clickySpeakSeq;
     Sequence cursorImageSeq;
     Sequence cursorTextSeq;
 
@@ -228,7 +229,7 @@ public class AnimateScript : MonoBehaviour {
         // Split on single spaces, so a double space gives an empty word. getNewMaxX sizes that
         // word's bubble to 0.
         string[] words = thisText.Split(' ');
-      Sequence clickySpeakSeq = DOTween.Sequence();
+      clickySpeakSeq = DOTween.Sequence();
       setSumTextLeftAlign();
       string currSumText = uiMgr.GetComponent<UIScript>().currentSumText.text + "";
       clickySpeakSeq.Append(uiMgr.GetComponent<UIScript>().currentSumText.DOFade(0f, 0.2f).SetEase(Ease.OutExpo)).Join(uiMgr.GetComponent<UIScript>().speechText.GetComponent<Image>().DOFade(0f, 0.2f).SetEase(Ease.OutExpo));
@@ -249,7 +250,7 @@ public class AnimateScript : MonoBehaviour {
      public void clickyMoveSpeak(string thisText, bool bShowOKButton = false) {
          
         var myChars = thisText.ToCharArray();
-      Sequence clickySpeakSeq = DOTween.Sequence();
+      clickySpeakSeq = DOTween.Sequence();
       string currSumText = uiMgr.GetComponent<UIScript>().currentSumText.text + "";
       setSumTextLeftAlign();
       clickySpeakSeq.Append(uiMgr.GetComponent<UIScript>().currentSumText.DOFade(0f, 0.05f).SetEase(Ease.OutExpo)).Join(uiMgr.GetComponent<UIScript>().speechText.GetComponent<Image>().DOFade(1f, 0.05f).SetEase(Ease.OutExpo));

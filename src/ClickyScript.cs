@@ -108,6 +108,8 @@ public class ClickyScript : MonoBehaviour
     {
         myLevelSpeechIndex = 0;
         bShownNewButton = false;
+        // An unfinished talk would write the last level's number over the new one.
+        AnimateScript.Instance.clickySpeakSeq.Kill();
         AnimateScript.Instance.uiMgr.GetComponent<UIScript>().speechText.GetComponent<Image>().DOFade(0f, 0.2f);
     }
 

@@ -17,4 +17,12 @@ public class HintButtonScript : MonoBehaviour
         flashSeq = DOTween.Sequence();
         flashSeq.Append(GetComponent<Image>().DOFade(0f, 0.1f).SetEase(Ease.OutExpo)).Append(GetComponent<Image>().DOFade(1f, 0.1f).SetEase(Ease.OutExpo)).SetLoops(3);
     }
+
+    /// <summary>
+    /// A hidden arrow stops flashing, or the flash's end would show it again.
+    /// </summary>
+    public void stopFlash()
+    {
+        flashSeq.Kill();
+    }
 }

@@ -249,6 +249,7 @@ public class UIScript : MonoBehaviour
             }
             else
             {
+                arrows[a].GetComponent<HintButtonScript>().stopFlash();
                 arrows[a].GetComponent<Image>().DOFade(0, 0f);
             }
         }
