@@ -112,16 +112,7 @@ public class LocalizationManager : MonoBehaviour
         }
         CursorScript.Instance.initSettings();
         CursorScript.Instance.currSettingsState = CursorScript.Instance.allSettingsStates[CursorScript.Instance.settingsIndex];
-
-        // The Language button's image shows whether English is on.
-        for (int i = 0; i < CursorScript.Instance.settingsParentRight.transform.childCount; i++)
-        {
-            ButtonScript button = CursorScript.Instance.settingsParentRight.transform.GetChild(i).GetComponent<ButtonScript>();
-            if (button != null && button.myType == ButtonScript.ButtonType.engLang)
-            {
-                button.initMeAsLanguage();
-            }
-        }
+        initLanguageButton();
 
         ManagerScript gameMgr = CursorScript.Instance.gameMgr.GetComponent<ManagerScript>();
         if (gameMgr.buttons.menuButton.GetComponent<ButtonScript>().isActive)
@@ -131,6 +122,21 @@ public class LocalizationManager : MonoBehaviour
         if (gameMgr.buttons.hintButton.GetComponent<ButtonScript>().isActive)
         {
             gameMgr.createHintsButton();
+        }
+    }
+
+    /// <summary>
+    /// The Language button's image shows whether English is on.
+    /// </summary>
+    public void initLanguageButton()
+    {
+        for (int i = 0; i < CursorScript.Instance.settingsParentRight.transform.childCount; i++)
+        {
+            ButtonScript button = CursorScript.Instance.settingsParentRight.transform.GetChild(i).GetComponent<ButtonScript>();
+            if (button != null && button.myType == ButtonScript.ButtonType.engLang)
+            {
+                button.initMeAsLanguage();
+            }
         }
     }
 }

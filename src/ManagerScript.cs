@@ -875,10 +875,6 @@ public class ManagerScript : MonoBehaviour {
                 iLevelID = PlayerPrefs.GetInt("dailyLevel");
             }
 
-            // As in actualGenerateCurrLevel: the level is timed from here and an ad is requested.
-            AnalyticsScript.Instance.startTime = Time.time;
-            AdScript.Instance.requestInterstitial();
-
            
 
 

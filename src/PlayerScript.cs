@@ -99,6 +99,8 @@ public class PlayerScript : MonoBehaviour
         MenuAnimationScript.Instance.buttons.SetActive(false);
         MenuAnimationScript.Instance.editButtons.SetActive(true);
         CursorScript.Instance.selectedMeMenu();
+        // After a RESET the code can be entered again from its first step.
+        CursorScript.Instance.clearCode();
     }
 
     public void toggleSound()

@@ -109,6 +109,7 @@ public class UIScript : MonoBehaviour
         {
             CursorScript.Instance.englishText.text = "OFF";
         }
+        LocalizationManager.instance.initLanguageButton();
 
         isGooglePlayActivated = socialMgr.GetComponent<SocialScript>().isSignedIn;
         updateSocialText();

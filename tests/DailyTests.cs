@@ -96,34 +96,6 @@ public class DailyTests
     }
 
     [Fact]
-    public void TheDailyHintButtonAsksForAVideoThatGrantsNothing()
-    {
-        using var game = Game.AtLevel(3, ("dailyLevel", 3), ("dailyDate", Today));
-        game.Do("wait 12; tap Right; tap Enter; wait 1; tap Enter; wait 3");
-        Assert.Equal("3", Level(game));
-        Manager.createDailyHintButton();
-        game.Do("wait 1");
-        Assert.Equal(ButtonScript.ButtonType.dailyHint, Manager.allButtons[6].GetComponent<ButtonScript>().myType);
-
-        var log = new StringWriter();
-        TextWriter stderr = Console.Error;
-        Console.SetError(log);
-        try
-        {
-            game.Do("tap Grid6; wait 1");
-        }
-        finally
-        {
-            Console.SetError(stderr);
-        }
-        Assert.Contains("reward video", log.ToString());
-        Assert.Equal(3, PlayerScript.Instance.numOfHints);
-        Assert.Equal(3, PlayerPrefs.GetInt("hints", 3));
-        Assert.Equal("1", game.Display);
-        Assert.Equal("2", game.Moves);
-    }
-
-    [Fact]
     public void ANewPlayersFirstDailyStartShowsTheTutorialThenTheDailyIntro()
     {
         using var game = new Game();

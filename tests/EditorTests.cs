@@ -226,5 +226,11 @@ public class EditorTests
         Assert.False(PlayerScript.Instance.levelEdit);
         Assert.Null(game.Text("Canvas/MenuPanel/EditMenuButtons/Edit/Label"));
         Assert.Equal("STORY", game.Text("Canvas/MenuPanel/MenuButtons/Story/Label"));
+
+        // The code starts over and unlocks the editor again.
+        game.Do("tap Left; tap Left; tap Enter; wait 2");
+        game.Do("tap Up; tap Up; tap Down; tap Down; tap Left; tap Right; tap Left; tap Right; tap SettingsBack; wait 2");
+        Assert.Equal(1, PlayerPrefs.GetInt("levelEdit"));
+        Assert.Equal("EDIT", game.Text("Canvas/MenuPanel/EditMenuButtons/Edit/Label"));
     }
 }

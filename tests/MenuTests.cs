@@ -220,6 +220,14 @@ public class MenuTests
     }
 
     [Fact]
+    public void EnglishChosenInAnEarlierRunShowsOnTheLanguageButton()
+    {
+        using var game = Settings(new Game("French", ("tutorialPlayed", 1), ("toggleEnglish", 1)));
+        Assert.Equal("ON", game.Text(List + "English/Value"));
+        Assert.Equal("[englang-green]", game.Text(Right + "Language/LangImage"));
+    }
+
+    [Fact]
     public void TheOtherLanguageShowsOnTheButtonsTheWinAndClickysAnswers()
     {
         using var game = new Game("French", ("tutorialPlayed", 1), ("playerlevel", 4), ("playerhighestlevel", 4));
