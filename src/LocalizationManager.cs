@@ -102,17 +102,9 @@ public class LocalizationManager : MonoBehaviour
     {
         // initSettings runs englishOrTwitter and keeps the states in the order of the visible
         // entries; the selected entry then takes its new state.
-        if (PlayerScript.Instance.showEnglish)
-        {
-            CursorScript.Instance.englishText.text = "ON";
-        }
-        else
-        {
-            CursorScript.Instance.englishText.text = "OFF";
-        }
+        showEnglishChoice();
         CursorScript.Instance.initSettings();
         CursorScript.Instance.currSettingsState = CursorScript.Instance.allSettingsStates[CursorScript.Instance.settingsIndex];
-        initLanguageButton();
 
         ManagerScript gameMgr = CursorScript.Instance.gameMgr.GetComponent<ManagerScript>();
         if (gameMgr.buttons.menuButton.GetComponent<ButtonScript>().isActive)
@@ -126,10 +118,18 @@ public class LocalizationManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The Language button's image shows whether English is on.
+    /// The settings' English entry and the Language button's image show whether English is on.
     /// </summary>
-    public void initLanguageButton()
+    public void showEnglishChoice()
     {
+        if (PlayerScript.Instance.showEnglish)
+        {
+            CursorScript.Instance.englishText.text = "ON";
+        }
+        else
+        {
+            CursorScript.Instance.englishText.text = "OFF";
+        }
         for (int i = 0; i < CursorScript.Instance.settingsParentRight.transform.childCount; i++)
         {
             ButtonScript button = CursorScript.Instance.settingsParentRight.transform.GetChild(i).GetComponent<ButtonScript>();

@@ -100,16 +100,8 @@ public class UIScript : MonoBehaviour
             CursorScript.Instance.rewardText.text = "OFF";
         }
 
-        // englishOrTwitter (through initSettings below) empties this label for English players.
-        if (PlayerScript.Instance.showEnglish)
-        {
-            CursorScript.Instance.englishText.text = "ON";
-        }
-        else
-        {
-            CursorScript.Instance.englishText.text = "OFF";
-        }
-        LocalizationManager.instance.initLanguageButton();
+        // englishOrTwitter (through initSettings below) empties the English label for English players.
+        LocalizationManager.instance.showEnglishChoice();
 
         isGooglePlayActivated = socialMgr.GetComponent<SocialScript>().isSignedIn;
         updateSocialText();
