@@ -508,6 +508,15 @@ public class LevelsScript : MonoBehaviour
         // The win loop of the level before would keep writing over the display.
         AnimateScript.Instance.finalwinseq.Kill(false);
 
+        // The menu route comes here without loadCurrLevel: Clicky's talk stops and the texts
+        // levelEnded faded out come back as loadCurrLevel shows them.
+        gameMgr.GetComponent<ManagerScript>().clickyMgr.GetComponent<ClickyScript>().hideText();
+        ui.goalBackdrop.DOFade(1, 0.2f);
+        ui.movesBackdrop.DOFade(1, 0.2f);
+        ui.numofTriesText.DOFade(1, 0.2f);
+        ui.targetText.DOFade(1, 0.2f);
+        ui.levelText.DOFade(1, 0.2f);
+
         initOperatorButtons();
         for (int i = 0; i < gameMgr.GetComponent<ManagerScript>().buttons.allOperatorButtons.Length; i++)
         {

@@ -47,6 +47,18 @@ public class ClickyTests
         Assert.Equal("- 2", game.Button(4));
     }
 
+    // MENU while Clicky still talks, then STORY: the level shows its texts and its own number.
+    [Fact]
+    public void StoryFromTheMenuDuringClickysTalkShowsTheWholeNextLevel()
+    {
+        using var game = Game.Open(2);
+        game.Do("tap Grid3; tap Grid4; wait 3; tap Grid8; wait 1; tap Menu; wait 2; tap Enter; wait 3");
+        Assert.Equal("3", Level(game));
+        Assert.Equal("2", game.Moves);
+        Assert.Equal("GOAL", game.Text("Canvas/Game/Goals/GoalLabel"));
+        Assert.Equal("4", game.Display);
+    }
+
     [Fact]
     public void ANewPlayersFirstStoryStartShowsTheTutorialOnce()
     {
