@@ -374,15 +374,15 @@ public class ButtonScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
     }
 
     public void initMe(string thisValue, string otherValue, LevelsScript.operatorType thisOperatorType) {
+        if (levelMgr == null) {
+            initObjects();
+        }
         if (levelMgr.GetComponent<LevelsScript>().isNumberedOperator(thisOperatorType) == true) {
             myDisplayText.fontSizeMax = 100f;
         } else if (thisOperatorType == LevelsScript.operatorType.Convert) {
             myDisplayText.fontSizeMax = 65f;
         } else {
             myDisplayText.fontSizeMax = 70f;
-        }
-        if (levelMgr == null) {
-            initObjects();
         }
         myValue = thisValue;
         anotherValue = otherValue;

@@ -1451,7 +1451,7 @@ public class CursorScript : MonoBehaviour
         }
         else if (int.Parse(tempSum[reversedIndex].ToString()) < valueCursor)
         {
-            newNum = Mathf.Abs(int.Parse(tempSum[reversedIndex].ToString()) - valueCursor);
+            newNum = 10 + int.Parse(tempSum[reversedIndex].ToString()) - valueCursor;
         }
         else
         {

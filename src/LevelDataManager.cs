@@ -229,8 +229,6 @@ public class LevelDataManager : MonoBehaviour
         else
         {
             jsonSave = File.ReadAllText(filepath);
-            jsonSave = jsonTemplate;
-            
         }
 
         jsonData = jsonSave.ToString();
@@ -945,19 +943,21 @@ public class LevelDataManager : MonoBehaviour
     public void increaseLevel(bool increasing)
     {
         // The displayed text is the source. increaseLevel loads or resets the resulting ID through
-        // newLevel but does not change currentLevel.levelID.
+        // newLevel.
         int current = int.Parse(currentLevelText.text);
 
         if (increasing)
         {
             current += 1;
             currentLevelText.text = current.ToString();
+            currentLevel.levelID = current;
             newLevel();
         }
         else
         {
             current -= 1;
             currentLevelText.text = current.ToString();
+            currentLevel.levelID = current;
             newLevel();
         }
     }

@@ -507,12 +507,12 @@ public class ManagerScript : MonoBehaviour {
 
 
     //testing the finale
-        if (Input.GetKeyDown(KeyCode.U))
+        if (isDebug && Input.GetKeyDown(KeyCode.U))
         {
             SceneManager.LoadSceneAsync("FinaleScene v2", LoadSceneMode.Additive);
         }
 
-        if (Input.GetKeyDown(KeyCode.I))
+        if (isDebug && Input.GetKeyDown(KeyCode.I))
         {
             FinaleScript.Instance.endGame();
         }
@@ -861,7 +861,6 @@ public class ManagerScript : MonoBehaviour {
         else
         {
             uiMgr.GetComponent<UIScript>().hideMenu();
-            currGameState = gameState.playinglevel;
 
 
             isMenuShowing = false;
@@ -878,8 +877,7 @@ public class ManagerScript : MonoBehaviour {
            
 
 
-            // currGameState was set to playinglevel just above, so the ended-level part of this
-            // condition is never true here and only a different level ID triggers a fresh load.
+            // initAll sets levelended before it calls this, so the same level ID is loaded fresh too.
             if (iLevelID != playerMgr.GetComponent<PlayerScript>().currLevel || (iLevelID == playerMgr.GetComponent<PlayerScript>().currLevel && currGameState == gameState.levelended))
             {
 
@@ -899,7 +897,7 @@ public class ManagerScript : MonoBehaviour {
             }
             else
             {
-
+                currGameState = gameState.playinglevel;
                 Invoke("resumeLevel", 0.1f);
             }
 

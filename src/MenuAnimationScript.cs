@@ -74,6 +74,7 @@ public class MenuAnimationScript : MonoBehaviour
             return;
 
         StopAllCoroutines();
+        CancelInvoke();
         // Kills every tween in the game, including any that other scripts are running, so none of
         // the intro's timed fades can land after the skip.
         DOTween.KillAll();
@@ -95,6 +96,7 @@ public class MenuAnimationScript : MonoBehaviour
 
         showedIntro = true;
 
+        buttonsBack.SetActive(false);
         if (PlayerScript.Instance.levelEdit)
             editButtons.SetActive(true);
         else

@@ -116,11 +116,11 @@ public class CursorTests
     }
 
     [Fact]
-    public void SubtractAtTheCursorWrapsAsTheCodeDoes()
+    public void SubtractAtTheCursorWrapsBelowZero()
     {
         using var game = Open(15);
-        // 0 - 2 gives 8; a digit below the amount gives the difference: 1 - 2 gives 1.
-        (int, int)[] cases = { (4705, 4785), (4715, 4715), (4735, 4715) };
+        // 0 - 2 gives 8 and 1 - 2 gives 9, with no borrow.
+        (int, int)[] cases = { (4705, 4785), (4715, 4795), (4735, 4715) };
         foreach (var (before, after) in cases)
         {
             From(game, before);

@@ -99,6 +99,9 @@ public class EditorTests
         Assert.Equal("6", game.Text("Canvas/Game/Goals/Goal0/Text"));
         Assert.Equal("4", game.Display);
         Assert.Equal("2", game.Moves);
+        game.Do("tap EditLevel; tap LevelIdUp; wait 0.3");
+        Assert.Equal("22", game.Text("Canvas/Game/Goals/Goal0/Text"));
+        game.Do("tap LevelIdDown; tap LevelDone; wait 0.3");
 
         game.Do("tap Grid4; tap NumClear; tap Num5; tap ButtonDone; tap EditMoves; tap Num4; tap MovesDone");
         Assert.Equal("/ 5", game.Button(4));
@@ -114,6 +117,7 @@ public class EditorTests
         Assert.Equal("0", game.Display);
         Assert.Equal("0", game.Moves);
         Assert.Empty(Saved(game, 50).finalTotal);
+        Assert.Equal(4, Saved(game, 3).numOfTries);
     }
 
     // The loaded level is played with its own goals, not those of the level before it.
@@ -210,7 +214,7 @@ public class EditorTests
     }
 
     [Fact]
-    public void TheSecretCodeUnlocksTheEditorAndResetReloadsTheTemplateAndLocksItAgain()
+    public void TheSecretCodeUnlocksTheEditorAndResetLocksItAgainKeepingTheSavedLevels()
     {
         using var game = Game.AtLevel(1);
         game.Do("wait 12; tap Right; tap Right; tap Enter; wait 2");
@@ -221,7 +225,7 @@ public class EditorTests
         game.Do("tap Right; tap Enter; wait 3; tap Create; tap EditLevel; tap Num1; tap LevelDone; tap EditMoves; tap Num9; tap MovesDone");
         Assert.Equal(9, LevelsScript.Instance.allLevelsFreeform.Single(l => l.levelID == 1).numOfTries);
         game.Do("tap Menu; wait 3; tap Right; tap Enter; wait 1");
-        Assert.Equal(2, LevelsScript.Instance.allLevelsFreeform.Single(l => l.levelID == 1).numOfTries);
+        Assert.Equal(9, LevelsScript.Instance.allLevelsFreeform.Single(l => l.levelID == 1).numOfTries);
         Assert.Equal(0, PlayerPrefs.GetInt("levelEdit"));
         Assert.False(PlayerScript.Instance.levelEdit);
         Assert.Null(game.Text("Canvas/MenuPanel/EditMenuButtons/Edit/Label"));
