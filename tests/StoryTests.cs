@@ -192,7 +192,10 @@ public class StoryTests
         game.Do("tap Grid3; tap Menu; wait 2");
         Assert.Equal(ManagerScript.gameState.menu, Manager.currGameState);
         Assert.Contains("> STORY <", game.Screen);
-        game.Do("tap Enter; wait 2");
+        // The level is built fresh, not resumed with the number and moves it was left with.
+        game.Do("tap Enter; wait 0.7");
+        Assert.Equal("2", game.Moves);
+        game.Do("wait 1.3");
         Assert.Equal("2", game.Text("Canvas/Game/Screen/Level"));
         Assert.Equal("0", game.Display);
         Assert.Equal("2", game.Moves);
