@@ -75,7 +75,8 @@ public class MapManagerScript : MonoBehaviour
         {
             float startingLevel = PlayerScript.Instance.currLevel;
             // Level maps to an access point in steps of 20 levels, e.g. level 137 gives 137/200*10
-            // = 6.85, floored to 6; levels 0-19 give 0, and 200 on give 10, the last region.
+            // = 6.85, floored to 6; levels 0-19 give 0 and levels from 200 on give 10,
+            // the last region.
             float f = (startingLevel / 200) * 10;
             currentAccessPoint = Mathf.Min(Mathf.FloorToInt(f), 10);
 
