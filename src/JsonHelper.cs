@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// JsonUtility cannot read or write a top-level array, so arrays travel wrapped in an object:
+/// JsonUtility cannot read a top-level array, so arrays travel wrapped in an object:
 /// {"Items": [ ... ]}, the shape LevelDataManager.saveData writes.
 /// </summary>
 public static class JsonHelper
@@ -11,13 +11,6 @@ public static class JsonHelper
     {
         Wrapper<T> wrapper = JsonUtility.FromJson<Wrapper<T>>(json);
         return wrapper.Items;
-    }
-
-    public static string ToJson<T>(T[] array, bool prettyPrint)
-    {
-        Wrapper<T> wrapper = new Wrapper<T>();
-        wrapper.Items = array;
-        return JsonUtility.ToJson(wrapper, prettyPrint);
     }
 
     [Serializable]

@@ -111,8 +111,8 @@ public class LevelDataManager : MonoBehaviour
 
         // Matches by levelID. If several entries share an ID, the loop below overwrites every one
         // of them.
-        bool levelExisits = saveLevelData.Any(p => p.levelID == currentLevel.levelID);
-        if (levelExisits == true)
+        bool levelExists = saveLevelData.Any(p => p.levelID == currentLevel.levelID);
+        if (levelExists == true)
         {
             Debug.Log("updating current level");
             for (int i = 0; i < saveLevelData.Count; i++)
@@ -231,21 +231,17 @@ public class LevelDataManager : MonoBehaviour
             jsonSave = File.ReadAllText(filepath);
         }
 
-        jsonData = jsonSave.ToString();
+        jsonData = jsonSave;
 
         LevelsScript.oneFreeformLevel[] tempLevels = JsonHelper.FromJson<LevelsScript.oneFreeformLevel>(jsonData);
 
         // allSavedLevels keeps any null entries from the parse, while saveLevelData below drops
         // them, so the two can differ in length.
-        allSavedLevels = tempLevels as LevelsScript.oneFreeformLevel[];
+        allSavedLevels = tempLevels;
 
-        var temp = (from t in tempLevels
-                    where t != null
-                    select t).ToList();
-
-        saveLevelData = temp;
-
-        string whatsupbro = JsonHelper.ToJson<LevelsScript.oneFreeformLevel>(allSavedLevels, true);
+        saveLevelData = (from t in tempLevels
+                         where t != null
+                         select t).ToList();
 
         // The level system sees allSavedLevels, including any nulls, not the filtered list.
         LevelsScript.Instance.allLevelsFreeform = allSavedLevels;
@@ -277,7 +273,7 @@ public class LevelDataManager : MonoBehaviour
         // editGoals stops adding at 10.
         for (int i = 0; i < goals.Length; i++)
         {
-            goalParent.transform.GetChild(i).GetChild(0).GetComponent<TextMeshProUGUI>().text = goals[i].ToString();
+            goalParent.transform.GetChild(i).GetChild(0).GetComponent<TextMeshProUGUI>().text = goals[i];
         }
     }
 
@@ -865,8 +861,8 @@ public class LevelDataManager : MonoBehaviour
 
     public void newLevel()
     {
-        bool levelExisits = saveLevelData.Any(p => p.levelID == currentLevel.levelID);
-        if (levelExisits == true)
+        bool levelExists = saveLevelData.Any(p => p.levelID == currentLevel.levelID);
+        if (levelExists == true)
         {
             Debug.Log("ALREADY HAVE THIS LEVEL");
             for (int i = 0; i < saveLevelData.Count; i++)
@@ -929,7 +925,7 @@ public class LevelDataManager : MonoBehaviour
             // Slots past the number of goals are blanked and faded out, so no stale goals show.
             if (i < currentLevel.finalTotal.Length)
             {
-                uiMgr.GetComponent<UIScript>().levelGoalText[i].text = currentLevel.finalTotal[i].ToString();
+                uiMgr.GetComponent<UIScript>().levelGoalText[i].text = currentLevel.finalTotal[i];
                 uiMgr.GetComponent<UIScript>().levelGoalBack[i].DOFade(1, 0.05f);
             }
             else

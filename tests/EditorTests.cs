@@ -52,8 +52,8 @@ public class EditorTests
         Assert.Null(game.Text("Canvas/Editor/ButtonPanel/ButtonDone/Label"));
     }
 
-    // The run: level 99 with two buttons, moves, a starting total, a portal and a goal
-    // recorded in play, then the file read back.
+    // Level 99 with two buttons, moves, a starting total, a portal and a goal recorded in play,
+    // then the file read back.
     [Fact]
     public void ANewLevelMadeInThePanelsIsWrittenToTheLevelsFile()
     {

@@ -291,12 +291,8 @@ namespace UnityEngine
     public static class JsonUtility
     {
         static readonly JsonSerializerOptions plain = new JsonSerializerOptions { IncludeFields = true };
-        static readonly JsonSerializerOptions pretty = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 
-        public static string ToJson(object obj, bool prettyPrint = false)
-        {
-            return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : plain);
-        }
+        public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), plain); }
 
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, plain); }
     }
