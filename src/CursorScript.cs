@@ -159,19 +159,16 @@ public class CursorScript : MonoBehaviour
         //Check if its an abc or a consolidated 
         if (uiMgr.GetComponent<UIScript>().currentSumText.text.Any(c => char.IsLetter(c)))
         {
-            sumText = string.Empty;
             sumText = LevelsScript.Instance.currSumString;
         }
         else
         {
-            sumText = string.Empty;
             sumText = LevelsScript.Instance.currSumTotal.ToString();
         }
 
         //initialize array
         string[] digitSplit = new string[6];
         List<string> digitSplit2 = new List<string>();
-        digitSplit2.Clear();
 
 
         //make all strings EMPTY
@@ -194,7 +191,7 @@ public class CursorScript : MonoBehaviour
         //Add the digits into the cursor values array
         for (int i = 0; i < digitSplit2.Count; i++)
         {
-            values[i] = digitSplit2[i].ToString();
+            values[i] = digitSplit2[i];
         }
 
         // currentIndex of -1 means no cursor, and updateCursors then clears every slot.
@@ -448,7 +445,7 @@ public class CursorScript : MonoBehaviour
         if (gameMgr.GetComponent<ManagerScript>().currGameState != ManagerScript.gameState.settings && gameMgr.GetComponent<ManagerScript>().currGameState != ManagerScript.gameState.menu)
         {
             //if its in abc mode, cycle through letters
-            int reversedIndex = Mathf.Abs(currentIndex - tempSum.ToString().Length) - 1;
+            int reversedIndex = Mathf.Abs(currentIndex - tempSum.Length) - 1;
 
             if (currButtonState == buttonState.ABC)
             {
@@ -528,7 +525,7 @@ public class CursorScript : MonoBehaviour
         {
             if (currButtonState == buttonState.ABC)
             {
-                int reversedIndex = Mathf.Abs(currentIndex - tempSum.ToString().Length) - 1;
+                int reversedIndex = Mathf.Abs(currentIndex - tempSum.Length) - 1;
 
                 // The index wraps backwards, so from the first letter it goes to the last letter
                 // of this digit's entry.
@@ -700,19 +697,11 @@ public class CursorScript : MonoBehaviour
         {
             cursorAppend(currentIndex, currentActive, tempSum, appendValue.ToString());
         }
-        else
-        {
-
-        }
 
         // In shift mode each left or right press rotates the whole sum once.
         if (currButtonState == buttonState.shift)
         {
             cursorShift(true);
-        }
-        else
-        {
-            
         }
 
         //turn off all cursors except underscore one
@@ -830,18 +819,10 @@ public class CursorScript : MonoBehaviour
         {
             cursorAppend(currentIndex, currentActive, tempSum, appendValue.ToString());
         }
-        else
-        {
-
-        }
 
         if (currButtonState == buttonState.shift)
         {
             cursorShift(false);
-        }
-        else
-        {
-
         }
 
         //turn off all cursors except underscore one
@@ -1198,7 +1179,7 @@ public class CursorScript : MonoBehaviour
         float updatedSumTotal = LevelsScript.Instance.currSumTotal;
         tempSum = LevelsScript.Instance.currSumTotal.ToString();
 
-        string newSumTotal = updatedSumTotal.ToString() + string.Empty + value.ToString();
+        string newSumTotal = updatedSumTotal.ToString() + value.ToString();
         updatedSumTotal = int.Parse(newSumTotal);
 
         // appendValue is read back in pressLeft and pressRight for the preview.
@@ -1218,7 +1199,7 @@ public class CursorScript : MonoBehaviour
         // Unlike the other operations there is no -1 here, because Insert puts the new text before
         // the string position. For "472", cursor 0 gives position 3, so inserting 9 makes "4729".
         // Cursor 2 gives position 1, which makes "4972".
-        int reversedIndex = Mathf.Abs(index - origTotal.ToString().Length);
+        int reversedIndex = Mathf.Abs(index - origTotal.Length);
 
         //put the new value into the current sum total string
         if (appendValue.Length == 1)
@@ -1257,10 +1238,6 @@ public class CursorScript : MonoBehaviour
         string updatedTotal = string.Empty;
 
         //Exclude active value
-        int index2 = 0;
-
-        List<string> entireSumList = new List<string>();
-
         // This first pass only matters for its length. The ordered result comes from the second
         // pass.
         for (int i = 0; i < newTotal.Length; i++)
@@ -1336,9 +1313,6 @@ public class CursorScript : MonoBehaviour
         currButtonState = buttonState.none;
         AnimateScript.Instance.killFlash();
 
-        //Get the sum total string
-        string origTotal = LevelsScript.Instance.currSumTotal.ToString();
-
         string newSum = string.Empty;
 
         //set the new sum to all 0
@@ -1353,12 +1327,11 @@ public class CursorScript : MonoBehaviour
         string currSum = LevelsScript.Instance.currSumTotal.ToString(newSum);
         Debug.Log(currSum);
 
-        string lockedSum = currSum;
-        int lockedIndexReversed = Mathf.Abs(lockedIndex - currSum.ToString().Length) - 1;
+        int lockedIndexReversed = Mathf.Abs(lockedIndex - currSum.Length) - 1;
 
         // The digit remembered at lock time is written back at its original place, which undoes
         // whatever the last operation did to it.
-        lockedSum = changeCharInPosition(lockedIndexReversed, lockedNumber.ToCharArray()[0], currSum);
+        string lockedSum = changeCharInPosition(lockedIndexReversed, lockedNumber.ToCharArray()[0], currSum);
 
         LevelsScript.Instance.currSumTotal = int.Parse(lockedSum);
 
@@ -1399,7 +1372,7 @@ public class CursorScript : MonoBehaviour
         // The cursor index counts digits from the right, with 0 as the ones place, but the string
         // index counts from the left. For tempSum "4725", cursor 0 gives |0-4|-1 = 3 (the '5'),
         // and cursor 3 gives 0 (the '4').
-        int reversedIndex = Mathf.Abs(currentIndex - tempSum.ToString().Length) - 1;
+        int reversedIndex = Mathf.Abs(currentIndex - tempSum.Length) - 1;
 
         string newTotal = string.Empty;
         // Only the last character of the result is written back, so the digit wraps with no carry.
@@ -1439,7 +1412,7 @@ public class CursorScript : MonoBehaviour
 
     public void cursorSubtract()
     {
-        int reversedIndex = Mathf.Abs(currentIndex - tempSum.ToString().Length) - 1;
+        int reversedIndex = Mathf.Abs(currentIndex - tempSum.Length) - 1;
 
         string newTotal = string.Empty;
         int newNum = 0;
@@ -1526,7 +1499,7 @@ public class CursorScript : MonoBehaviour
 
     public void cursorReplace()
     {
-        int reversedIndex = Mathf.Abs(currentIndex - tempSum.ToString().Length) - 1;
+        int reversedIndex = Mathf.Abs(currentIndex - tempSum.Length) - 1;
 
         string newTotal = string.Empty;
 
@@ -1566,7 +1539,7 @@ public class CursorScript : MonoBehaviour
 
     public void cursorABC()
     {
-        int reversedIndex = Mathf.Abs(currentIndex - tempSum.ToString().Length) - 1;
+        int reversedIndex = Mathf.Abs(currentIndex - tempSum.Length) - 1;
 
         string newTotal = string.Empty;
 
