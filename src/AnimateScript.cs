@@ -93,8 +93,8 @@ public class AnimateScript : MonoBehaviour {
 
         string basicText = "" + startingNum;
         flashTotal = DOTween.Sequence();
-        flashTotal.Append(textField.DOFade(0f, 0.2f).SetEase(Ease.OutExpo)).Append(textField.DOText("" + basicText,0f,true,ScrambleMode.None,null)).
-        Append(textField.DOFade(1f, 0.2f).SetEase(Ease.OutExpo).SetEase(Ease.OutExpo)).SetLoops(flashNum).OnComplete(()=>resetStartingNumber(textField, basicText));
+        flashTotal.Append(textField.DOFade(0f, 0.2f).SetEase(Ease.OutExpo)).Append(textField.DOText(basicText,0f,true,ScrambleMode.None,null)).
+        Append(textField.DOFade(1f, 0.2f).SetEase(Ease.OutExpo)).SetLoops(flashNum).OnComplete(()=>resetStartingNumber(textField, basicText));
    }
 
    void resetStartingNumber(TextMeshProUGUI thisTextField, string origText) {
@@ -152,30 +152,29 @@ public class AnimateScript : MonoBehaviour {
     /// </summary>
     float getNewMaxX(string strText) {
 
-         float fthis = 0f;
+         float newMaxX = 0f;
          int strLen = strText.Length;
         if (strLen == 1) {
-             fthis = 0.26f;
+             newMaxX = 0.26f;
         }
         else if (strLen == 2) {
-             fthis = 0.4f;
-              fthis = 0.40f;
+             newMaxX = 0.4f;
         }
         else if (strLen == 3) {
-             fthis = 0.52f;
+             newMaxX = 0.52f;
         }
         else if (strLen == 4) {
-             fthis = 0.64f;
+             newMaxX = 0.64f;
         }
          else if (strLen == 5) {
-             fthis = 0.77f;
+             newMaxX = 0.77f;
         }
         else if (strLen == 6) {
-             fthis = 0.9f;
+             newMaxX = 0.9f;
         }
 
-       Debug.Log("fthis=" + fthis);
-       return fthis;
+       Debug.Log("newMaxX=" + newMaxX);
+       return newMaxX;
     }
 
     public void showWin() {
@@ -231,7 +230,7 @@ public class AnimateScript : MonoBehaviour {
         string[] words = thisText.Split(' ');
       clickySpeakSeq = DOTween.Sequence();
       setSumTextLeftAlign();
-      string currSumText = uiMgr.GetComponent<UIScript>().currentSumText.text + "";
+      string currSumText = uiMgr.GetComponent<UIScript>().currentSumText.text;
       clickySpeakSeq.Append(uiMgr.GetComponent<UIScript>().currentSumText.DOFade(0f, 0.2f).SetEase(Ease.OutExpo)).Join(uiMgr.GetComponent<UIScript>().speechText.GetComponent<Image>().DOFade(0f, 0.2f).SetEase(Ease.OutExpo));
       for (int i = 0; i < words.Length; i++) {           
            // Per word: set the text, resize the bubble, fade in for 0.2s, hold for 0.8s and fade
@@ -251,7 +250,7 @@ public class AnimateScript : MonoBehaviour {
          
         var myChars = thisText.ToCharArray();
       clickySpeakSeq = DOTween.Sequence();
-      string currSumText = uiMgr.GetComponent<UIScript>().currentSumText.text + "";
+      string currSumText = uiMgr.GetComponent<UIScript>().currentSumText.text;
       setSumTextLeftAlign();
       clickySpeakSeq.Append(uiMgr.GetComponent<UIScript>().currentSumText.DOFade(0f, 0.05f).SetEase(Ease.OutExpo)).Join(uiMgr.GetComponent<UIScript>().speechText.GetComponent<Image>().DOFade(1f, 0.05f).SetEase(Ease.OutExpo));
       // Cleared only after currSumText has been captured, so the last step can restore the old
@@ -301,7 +300,7 @@ public class AnimateScript : MonoBehaviour {
            // Each frame fades in for 0.05s, holds for 0.15s and fades out for 0.05s, so each one
            // takes 0.25s.
            clickySpeakSeq.
-           Append(uiMgr.GetComponent<UIScript>().currentSumText.DOText("" + newStr,0f,true,ScrambleMode.None,null)).Append(uiMgr.GetComponent<UIScript>().currentSumText.DOFade(1f, 0.05f).SetEase(Ease.OutExpo)).AppendInterval(0.15f).Append(uiMgr.GetComponent<UIScript>().currentSumText.DOFade(0f, 0.05f).SetEase(Ease.OutExpo));
+           Append(uiMgr.GetComponent<UIScript>().currentSumText.DOText(newStr,0f,true,ScrambleMode.None,null)).Append(uiMgr.GetComponent<UIScript>().currentSumText.DOFade(1f, 0.05f).SetEase(Ease.OutExpo)).AppendInterval(0.15f).Append(uiMgr.GetComponent<UIScript>().currentSumText.DOFade(0f, 0.05f).SetEase(Ease.OutExpo));
       }
       if (bShowOKButton) {
            // OnComplete belongs to the whole sequence, so the OK button appears only after the sum

@@ -409,8 +409,8 @@ public class ButtonScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
             if (thisOperatorType == LevelsScript.operatorType.Memory) {
                 topImage.GetComponent<Image>().color = memoryButtonColor;
                 GetComponent<Image>().color = memoryDarkerColor;
-                myUnderLine.GetComponent<Image>().enabled = true;
-                myUnderLine.GetComponent<Image>().color = memoryLighterColor;
+                myUnderLine.enabled = true;
+                myUnderLine.color = memoryLighterColor;
                 if (myValue != "") {
                     myDisplayText.text = myValue;
                 }
@@ -424,7 +424,7 @@ public class ButtonScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
             if (thisOperatorType == LevelsScript.operatorType.Convert) {
                 // Convert shows both values around the operator label: the source value, the
                 // label, then the target value.
-                myDisplayText.text = "" + thisValue + " " + myDisplayText.text + " " + anotherValue;
+                myDisplayText.text = thisValue + " " + myDisplayText.text + " " + anotherValue;
             }
             if (thisOperatorType == LevelsScript.operatorType.Cut) {
                 myDisplayText.text = myDisplayText.text + " " + anotherValue;
@@ -439,7 +439,7 @@ public class ButtonScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         } else if (thisOperatorType == LevelsScript.operatorType.Append) {
             topImage.GetComponent<Image>().color = appendButtonColor;
             GetComponent<Image>().color = appendDarkerColor;
-            myDisplayText.text = "" + anotherValue;
+            myDisplayText.text = anotherValue;
              myDisplayText.color = specialTextColor;
         } else {
             topImage.GetComponent<Image>().color = normalButtonColor;

@@ -178,7 +178,7 @@ public class MenuAnimationScript : MonoBehaviour
 
     IEnumerator fadeShadow()
     {
-        bodyShadow.GetComponent<Image>().DOFade(0, 0);
+        bodyShadow.DOFade(0, 0);
         actualFadeOut(bodyShadowParent, 0.1f);
 
         yield return new WaitForSeconds(delayTime);
@@ -227,8 +227,8 @@ public class MenuAnimationScript : MonoBehaviour
     void explosionFlash()
     {
         Sequence s = DOTween.Sequence();
-        s.Append(explosion.GetComponent<Image>().DOFade(1, explosionTime).SetEase(Ease.OutExpo));
-        s.Append(explosion.GetComponent<Image>().DOFade(0, explosionTime).SetEase(Ease.OutExpo));
+        s.Append(explosion.DOFade(1, explosionTime).SetEase(Ease.OutExpo));
+        s.Append(explosion.DOFade(0, explosionTime).SetEase(Ease.OutExpo));
         s.SetLoops(-1);
     }
 
