@@ -230,8 +230,8 @@ public class ManagerScript : MonoBehaviour {
 
     public void createDailyHintButton()
     {
-       this.GetComponent<ManagerScript>().allButtons[6].GetComponent<ButtonScript>().initMeAsDailyHint();
-       animateMgr.GetComponent<AnimateScript>().showButton(this.GetComponent<ManagerScript>().allButtons[6], 0.1f);
+       allButtons[6].GetComponent<ButtonScript>().initMeAsDailyHint();
+       animateMgr.GetComponent<AnimateScript>().showButton(allButtons[6], 0.1f);
     }
     public void createMenuButton()
     {
@@ -385,16 +385,6 @@ public class ManagerScript : MonoBehaviour {
 
         if(clickyMgr.GetComponent<ClickyScript>().checkAnyMoreSpeechRemaining() == true)
         {
-            for (int a = 0; a < allButtons.Length; a++)
-            {
-                if(clickyMgr.GetComponent<ClickyScript>().bShownNewButton == true)
-                {
-                    if (a == 0 || a == 7) //exit and button that clicky sets up
-                        continue;
-                }
-            
-
-            }
 
             Invoke("loadClickFalse", 0.1f);
            
@@ -441,16 +431,6 @@ public class ManagerScript : MonoBehaviour {
         {
 
             
-            for (int a = 0; a < allButtons.Length; a++)
-            {
-                if (clickyMgr.GetComponent<ClickyScript>().bShownNewButton == true)
-                {
-                    if (a == 0 || a == 7) //exit and button that clicky sets up
-                        continue;
-                }
-
-
-            }
         
 
             Invoke("loadClickFalse", 0.1f);
@@ -567,16 +547,6 @@ public class ManagerScript : MonoBehaviour {
 
           
 
-            for (int a = 0; a < allButtons.Length; a++)
-            {
-                if (clickyMgr.GetComponent<ClickyScript>().bShownNewButton == true)
-                {
-                    if (a == 0 || a == 7) //exit and button that clicky sets up
-                        continue;
-                }
-
-
-            }
         }
 
 
@@ -616,10 +586,10 @@ public class ManagerScript : MonoBehaviour {
         AnalyticsScript.Instance.endTime = Time.time;
         // Elapsed time comes from Time.time, so it includes time spent in menus and settings
         // between startTime and now.
-        AnalyticsScript.Instance.timeElasped = AnalyticsScript.Instance.endTime - AnalyticsScript.Instance.startTime;
+        AnalyticsScript.Instance.timeElapsed = AnalyticsScript.Instance.endTime - AnalyticsScript.Instance.startTime;
 
         //For Analytics
-        AnalyticsScript.Instance.reportLevelCompleted(PlayerPrefs.GetInt("playerhighestlevel"), AnalyticsScript.Instance.numOfClear, AnalyticsScript.Instance.numOfHints, AnalyticsScript.Instance.lastSolution, AnalyticsScript.Instance.timeElasped);
+        AnalyticsScript.Instance.reportLevelCompleted(PlayerPrefs.GetInt("playerhighestlevel"), AnalyticsScript.Instance.numOfClear, AnalyticsScript.Instance.numOfHints, AnalyticsScript.Instance.lastSolution, AnalyticsScript.Instance.timeElapsed);
 
         // The per-level counters are cleared after the report so the next level starts counting
         // from zero.
@@ -654,8 +624,7 @@ public class ManagerScript : MonoBehaviour {
 
 
         //Disable interaction with next button so player doesnt expect level to load
-        GameObject g = allButtons[8];
-        g.GetComponent<Image>().raycastTarget = false;
+        allButtons[8].GetComponent<Image>().raycastTarget = false;
 
         soundMgr.GetComponent<AudioScript>().playWinSound();
         animateMgr.GetComponent<AnimateScript>().showWin();
@@ -736,7 +705,7 @@ public class ManagerScript : MonoBehaviour {
             levelsMgr.GetComponent<LevelsScript>().generateLevel(playerMgr.GetComponent<PlayerScript>().currLevel, true, false);
 
 
-            uiMgr.GetComponent<UIScript>().updateSumTotalText(uiMgr.GetComponent<UIScript>().currentSumText.text.ToString(), 0.05f);
+            uiMgr.GetComponent<UIScript>().updateSumTotalText(uiMgr.GetComponent<UIScript>().currentSumText.text, 0.05f);
 
         }
         /*HINT BUTTON*/
@@ -746,13 +715,6 @@ public class ManagerScript : MonoBehaviour {
     public void triggerSettingsPanel(bool bForceClose = false)
     {
         CursorScript.Instance.showArrows(false, false);
-        for (int a = 0; a < allButtons.Length; a++)
-        {
-            /*HINT BUTTON*/
-            if(a != 5)
-            {
-            }
-        }
 
 
         uiMgr.GetComponent<UIScript>().triggerFade(0.0f);//display backdrop
@@ -770,25 +732,6 @@ public class ManagerScript : MonoBehaviour {
             int iLevelID = int.Parse(uiMgr.GetComponent<UIScript>().levelSelectLevelText.text);
 
 
-
-            // A different level, or the same level once it has ended, counts as a new load; only
-            // the same unfinished level is resumed.
-            if (iLevelID != playerMgr.GetComponent<PlayerScript>().currLevel || (iLevelID == playerMgr.GetComponent<PlayerScript>().currLevel && currGameState == gameState.levelended))
-            {
-
-                for (int a = 0; a < 9; a++)
-                {
-                    //HINT BUTTON
-                    if(a != 5)
-                    {
-                    }
-                }
-            }
-            else
-            {
-
-
-            }
 
             allButtons[2].GetComponent<ButtonScript>().myDisplayText.enableWordWrapping = false;
             allButtons[2].GetComponent<ButtonScript>().myDisplayText.characterSpacing = 0.0f;
@@ -967,9 +910,6 @@ public class ManagerScript : MonoBehaviour {
             }
         }
 
-        for (int a = 0; a < uiMgr.GetComponent<UIScript>().levelGoalText.Length; a++)
-        {
-        }
         uiMgr.GetComponent<UIScript>().currentSumText.alignment = TextAlignmentOptions.Right;
         allButtons[1].GetComponent<ButtonScript>().myDisplayText.characterSpacing = 0.0f;
         allButtons[0].GetComponent<ButtonScript>().myDisplayText.characterSpacing = 0.0f;

@@ -8,7 +8,7 @@ public class AnalyticsScript : MonoBehaviour
     [Header("My Attributes")]
     public float startTime;
     public float endTime;
-    public float timeElasped;
+    public float timeElapsed;
     public int numOfClear;
     public int numOfHints;
     public string lastSolution;
