@@ -196,10 +196,6 @@ public class ManagerScript : MonoBehaviour {
             {
                 createClearButton();
                 allButtons[5].GetComponent<ButtonScript>().isActive = true;
-
-                if (playerMgr.GetComponent<PlayerScript>().checkIfDailyAdSeen() == false)
-                {
-                }
             }
         }
         else
@@ -216,10 +212,6 @@ public class ManagerScript : MonoBehaviour {
             {
                 createClearButton();
                 allButtons[5].GetComponent<ButtonScript>().isActive = true;
-
-                if (playerMgr.GetComponent<PlayerScript>().checkIfDailyAdSeen() == false)
-                {
-                }
 
             }
 

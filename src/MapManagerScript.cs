@@ -291,10 +291,5 @@ public class MapManagerScript : MonoBehaviour
 
     void Update()
     {
-
-        if (Input.GetKeyDown(KeyCode.Space))
-        {
-
-        }
     }
 }

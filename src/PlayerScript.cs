@@ -84,11 +84,6 @@ public class PlayerScript : MonoBehaviour
         uiMgr.GetComponent<UIScript>().levelSelectLevelText.text = currLevel.ToString();
     }
 
-    public bool checkIfDailyAdSeen()
-    {
-        return PlayerPrefs.GetInt("dailyAdSeen") == 1;
-    }
-
     public void unlockEditMode()
     {
         levelEdit = true;

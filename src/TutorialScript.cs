@@ -75,10 +75,6 @@ public class TutorialScript : MonoBehaviour
         gameMgr.GetComponent<ManagerScript>().allButtons[5].GetComponent<ButtonScript>().CancelInvoke();
         gameMgr.GetComponent<ManagerScript>().loadClickyClicked(true);
         gameMgr.GetComponent<ManagerScript>().uiMgr.GetComponent<UIScript>().updateSumTotalText("",.05f) ;
-        
-        if (!PlayerPrefs.HasKey("tutorialPlayed"))
-        {
-        }
     }
 
     public void hideTutorial()
