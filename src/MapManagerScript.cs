@@ -203,9 +203,9 @@ public class MapManagerScript : MonoBehaviour
 
     /// <summary>
     /// Flashes the caption box while the text is wiped, writes the new caption, then fades
-    /// country2's fill; country is the region whose name is shown.
+    /// reachedCountry's fill; country is the region whose name is shown.
     /// </summary>
-    public void updateAccessPoint(oneCountry country, oneCountry country2)
+    public void updateAccessPoint(oneCountry country, oneCountry reachedCountry)
     {
         Sequence s = DOTween.Sequence();
 
@@ -223,7 +223,7 @@ public class MapManagerScript : MonoBehaviour
             // Joined so the new heading types out while the caption box fades back.
             s.Join(accessPointNumber.DOText("WORLD INTERNET", flashLoopTime, true));
             s.Append(countryName.DOText(" STATUS: ONLINE", flashLoopTime, true));
-            s.Append(country2.fill.DOFade(0, flashTime).SetEase(Ease.OutExpo));
+            s.Append(reachedCountry.fill.DOFade(0, flashTime).SetEase(Ease.OutExpo));
 
         }
 
@@ -231,7 +231,7 @@ public class MapManagerScript : MonoBehaviour
         {
             s.Join(accessPointNumber.DOText("SATELLITE " + country.number + ":", flashLoopTime, true));
             s.Append(countryName.DOText(country.name, flashLoopTime, true));
-            s.Append(country2.fill.DOFade(0, flashTime).SetEase(Ease.OutExpo));
+            s.Append(reachedCountry.fill.DOFade(0, flashTime).SetEase(Ease.OutExpo));
         }
 
         print(currentAccessPoint + "current access point!");
