@@ -216,7 +216,6 @@ public class LevelDataManager : MonoBehaviour
 
     public void loadData()
     {
-        string jsonData;
         string filepath = Application.persistentDataPath + "/" + fileName + ".json";
         string jsonSave = string.Empty;
 
@@ -231,9 +230,7 @@ public class LevelDataManager : MonoBehaviour
             jsonSave = File.ReadAllText(filepath);
         }
 
-        jsonData = jsonSave;
-
-        LevelsScript.oneFreeformLevel[] tempLevels = JsonHelper.FromJson<LevelsScript.oneFreeformLevel>(jsonData);
+        LevelsScript.oneFreeformLevel[] tempLevels = JsonHelper.FromJson<LevelsScript.oneFreeformLevel>(jsonSave);
 
         // allSavedLevels keeps any null entries from the parse, while saveLevelData below drops
         // them, so the two can differ in length.
